@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class KeyboardTrigger : MonoBehaviour
+{
+
+    /// <summary>
+    /// Sends obstacles to KeyboardPowerUp, except pipes, golf and tunnels; a golf obstacle ends the
+    /// power-up at once.
+    /// </summary>
+    void OnTriggerEnter(Collider hit)
+    {
+        // Lower-cased first, so any tag containing "obstacle" in any case matches.
+        if (hit.tag.ToLower().Contains("obstacle"))
+        {
+            KeyboardPowerUp ptrKeyboardPowerUp = transform.parent.GetComponent<KeyboardPowerUp>();
+            string target = hit.gameObject.name.ToLower();
+            if (!target.Contains("pipe") && !target.Contains("golf") && !target.Contains("tunnel"))
+            {
+                // target is lower-cased, so this uppercase "Collider" test never matches and every
+                // hit takes the else branch.
+                if (target.Contains("Collider"))
+                {
+                    ptrKeyboardPowerUp.PlayAnimation(this.transform.position, hit.transform.parent.gameObject);
+                    // Retagging stops later checks for "obstacle" tags from catching this object
+                    // again.
+                    hit.gameObject.tag = "DestroyedByPower";
+                }
+                else
+                {
+                    ptrKeyboardPowerUp.PlayAnimation(this.transform.position, hit.gameObject);
+                    hit.gameObject.tag = "DestroyedByPower";
+                    
+                }
+                
+            }
+            else if (target.Contains("golf"))
+            {
+                Destroy(ptrKeyboardPowerUp.gameObject);
+            }
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using UnityEngine;
+
+public class PlayHitFx : MonoBehaviour {
+
+	public GameObject m_ptrRigby;
+	
+	UISprite	  m_Sprite;
+	float		  m_fTimer;
+	int			  m_iCurrentFrame;
+
+	// Use this for initialization
+	void Start () {
+		m_iCurrentFrame = 1;
+		m_fTimer = 0.0f;
+		m_Sprite = GetComponent<UISprite>();
+	}
+	
+	void OnEnable()
+	{
+		Vector3 tempPos = m_ptrRigby.transform.position;
+		// Shown 20 units to the right of m_ptrRigby each time it is enabled.
+		tempPos.x += 20;
+		transform.position = tempPos;
+		m_iCurrentFrame = 1;
+		m_fTimer = 0.0f;
+		m_Sprite.spriteName = "HitEffect1";
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		m_fTimer += Time.deltaTime;
+		// At most one frame advance per Update, every 0.02 s, so eight frames take at least 0.16
+		// s.
+		if(m_fTimer >= 0.02f)
+		{
+			// After the last frame it hides itself. OnEnable resets the timer for the next hit.
+			if(m_Sprite.spriteName == "HitEffect8")
+			{
+				// Reset.
+				m_Sprite.spriteName = "HitEffect1";
+				m_iCurrentFrame = 1;
+				gameObject.SetActive(false);
+			}
+			else
+			{
+				m_fTimer = 0.0f;
+				m_iCurrentFrame++;
+				m_Sprite.spriteName = "HitEffect"+m_iCurrentFrame;
+			}
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class StarGameResultLink : MonoBehaviour {
+    public void PlayCameraShakeAnimation() {
+        Object.FindObjectOfType<DisplayGameResult>().PlayCameraAnimation();
+    }
+}
