@@ -1,0 +1,7 @@
+/// <summary>
+/// How a MoveTo travels along its path.
+/// </summary>
+public enum AnimationMode
+{
+	Linear
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Curve data a MoveTo may carry.
+/// </summary>
+public class BezierGenerator
+{
+}

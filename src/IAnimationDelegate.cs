@@ -1,0 +1,6 @@
+/// <summary>
+/// Receiver of an AnimBase's callbacks.
+/// </summary>
+public interface IAnimationDelegate
+{
+}
