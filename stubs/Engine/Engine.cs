@@ -217,7 +217,8 @@ namespace UnityEngine
         internal static void LogException(Exception e)
         {
             Exceptions.Add(e);
-            Log("[exception] " + e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+            string at = e.StackTrace == null ? "" : e.StackTrace.Split('\n')[0].Trim();
+            Log("[exception] " + e.GetType().Name + ": " + e.Message + " " + at);
         }
 
         internal static bool SendMessage(GameObject go, string name, object arg)
