@@ -31,7 +31,12 @@ public class EnableDisable : MonoBehaviour , EventListener {
 		
 		m_fOriginalBgAlpha    = m_ptrIBg.alpha;
 		m_fOriginalLineAlpha  = m_ptrIDottedLine.alpha;
-          
+		RegisterEvents();
+	}
+
+	void OnDestroy()
+	{
+		UnRegisterEvents();
 	}
 
     void OnEnable()

@@ -164,12 +164,12 @@ namespace StandIn
             Obstacle("trashcans", 100, 80);
             Obstacle("paintcans", 120, 50);
             Obstacle("propane", 100, 280);
-            Tunnel("tunnel", 300);
+            Tunnel("tunnel", 700);
             Obstacle("arcade", 120, 80);
             Obstacle("fridge", 100, 80);
             Obstacle("sofa", 140, 60);
             Obstacle("vending", 120, 80);
-            Tunnel("shorttunnel", 150);
+            Tunnel("shorttunnel", 300);
             Resources.Register("Prefabs/Obstacles/golfCart", () =>
             {
                 GameObject go = Obj("golfCart", y: Ground + 50, z: -10);
@@ -195,8 +195,8 @@ namespace StandIn
             });
         }
 
-        /// <summary>A tunnel: its cans run at y -180, where a ducking Rigby takes them; its collider
-        /// reaches from the ground to above any jump.</summary>
+        /// <summary>A tunnel as long as its row of cans, which runs at y -180, where a ducking Rigby
+        /// takes them; its collider reaches from the ground to above any jump.</summary>
         static void Tunnel(string name, float width)
         {
             Resources.Register("Prefabs/Obstacles/" + name, () =>
@@ -232,8 +232,7 @@ namespace StandIn
                 GameObject go = Obj(name, z: -9, tag: "Can");
                 Box(go, 40, 40);
                 Add<EnergyCan>(go).m_eCanType = type;
-                Sprite("Background", go, "CanBackground");
-                Sprite("Can", go, name);
+                Sprite("Background", go, name);
                 return go;
             });
         }
