@@ -100,6 +100,32 @@ public sealed class Session : IDisposable
         return best;
     }
 
+    /// <summary>From the main menu into a mile (tile 1 goes through the instructions first).</summary>
+    public void StartLevel(int tile)
+    {
+        Do("click btn_Start", "click btn_Challenge", "click tex_Level" + tile);
+        if (tile == 1) Do("click btn_Play");
+        Do("frames 70");
+    }
+
+    public void StartEndless() { Do("click btn_Start", "click btn_Endless", "click btn_Play", "frames 70"); }
+
+    /// <summary>Runs frames, with no input, until the condition holds (at most the given frames).</summary>
+    public bool RunUntil(Func<bool> condition, int frames = 3000)
+    {
+        for (int i = 0; i < frames && !condition(); i++) Do("frames 1");
+        return condition();
+    }
+
+    public static Rigby Rigby { get { return UnityEngine.Object.FindObjectOfType<Rigby>(); } }
+
+    /// <summary>The energy bar once it has settled, in percent.</summary>
+    public int Energy()
+    {
+        Do("frames 60");
+        return (int)Math.Round(Find("EnergyFill").GetComponent<UISprite>().fillAmount * 100);
+    }
+
     public int Printed(string text) { return Log.FindAll(l => l.Contains(text)).Count; }
 
     public static GameObject Find(string name) { return GameObject.Find(name); }

@@ -124,16 +124,11 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
+        /// <summary>The first active object with exactly this name.</summary>
         public static GameObject Find(string name)
         {
-            string[] path = name.Trim('/').Split('/');
             foreach (GameObject go in Engine.LiveObjects())
-            {
-                if (go.m_Name != path[0] || !go.activeInHierarchy) continue;
-                if (path.Length == 1) return go;
-                Transform t = go.transform.Find(string.Join("/", path, 1, path.Length - 1));
-                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-            }
+                if (go.m_Name == name && go.activeInHierarchy) return go;
             return null;
         }
 

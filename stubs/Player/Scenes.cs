@@ -69,8 +69,10 @@ namespace StandIn
             Add<SoundOnOff>(sound);
             MenuButton("btn_SoundOff", sound, UIControllerMenu.ButtonType.btnSoundOff);
             MenuButton("btn_SoundOn", sound, UIControllerMenu.ButtonType.btnSoundOn);
+            // The sub-panels' close buttons go to the Controller's UIController, set to close.
+            ui.btnType = UIController.ButtonType.btnClose;
             foreach (UIPanel panel in new[] { ui.panelSettings, ui.panelInstructions, ui.panelCredits })
-                Add<UIController>(Button("btn_Close", panel.gameObject, null, "OnButtonClick")).btnType = UIController.ButtonType.btnClose;
+                Button("btn_Close", panel.gameObject, controller, "OnButtonClick");
 
             GameObject startUp = ui.panelStartUp.gameObject;
             Label("lbl_totalStarsCount", startUp, "0/60");
