@@ -54,10 +54,10 @@ public sealed class Session : IDisposable
 
     /// <summary>Plays as a player would: a jump over each low obstacle, a double jump over each
     /// tall one, ducking through tunnels (left half held), for the given frames.</summary>
-    public void Autoplay(int frames)
+    public void Autoplay(int frames, Func<bool> until = null)
     {
         Transform held = null;
-        for (int f = 0; f < frames; f++)
+        for (int f = 0; f < frames && (until == null || !until()); f++)
         {
             Transform next = NextObstacle();
             string name = next == null ? "" : next.name;
@@ -117,7 +117,7 @@ public sealed class Session : IDisposable
         return condition();
     }
 
-    public static Rigby Rigby { get { return UnityEngine.Object.FindObjectOfType<Rigby>(); } }
+    public static Rigby CurrentRigby { get { return UnityEngine.Object.FindObjectOfType<Rigby>(); } }
 
     /// <summary>The energy bar once it has settled, in percent.</summary>
     public int Energy()

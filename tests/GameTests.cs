@@ -1,0 +1,251 @@
+// The game scene's jobs, each through the player's own commands.
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using static Session;
+
+public class GameTests
+{
+    [Fact]
+    public void PlayLevel_TheTileFadesOutThenTheGameShowsTheMileTagInstructionAndObstacles()
+    {
+        using (Session s = new Session())
+        {
+            s.Do("click btn_Start", "click btn_Challenge", "click tex_Level2", "frames 30");
+            Assert.True(Shown("Controller") && !Shown("LevelSelect"));
+            Assert.True(CameraFade.Alpha > 0.4f);
+            s.Do("frames 40");
+            Assert.True(Shown("UI") && !Shown("Controller"));
+            Assert.Equal(1, GameController.g_iCurrentLevel);
+            Assert.Equal("Mile 2", Find("MileTag(Clone)").transform.Find("milelevel").GetComponent<UILabel>().text);
+            Assert.True(Shown("InstructionsDoubleJump") && !Shown("InstructionsJump"));
+            Transform first = ObstacleSpawner.m_pszISpawnedObstacleList[0];
+            float x = first.position.x;
+            s.Do("frames 30");
+            Assert.True(first.position.x < x);
+        }
+    }
+
+    [Fact]
+    public void Endless_KeepsSpawningWithoutTheGolfCartAndShowsTheTutorial()
+    {
+        using (Session s = new Session())
+        {
+            s.StartEndless();
+            Assert.True(LevelManager.m_bEndless && LevelManager.g_bIsTutorial);
+            Assert.False(Shown("InstructionsJump"));
+            HashSet<Transform> seen = new HashSet<Transform>();
+            s.Autoplay(4000, () =>
+            {
+                foreach (Transform t in ObstacleSpawner.m_pszISpawnedObstacleList) seen.Add(t);
+                return Shown("GameOverEndless");
+            });
+            Assert.True(seen.Count > 12);
+            Assert.DoesNotContain(seen, t => t != null && t.name.StartsWith("golf"));
+            Assert.True(Main.g_bEndlessTutorialShown);
+            Assert.False(LevelManager.g_bIsTutorial);
+        }
+    }
+
+    [Fact]
+    public void Controls_TapJumpsASecondTapDoubleJumpsHoldingTheLeftHalfDucks()
+    {
+        using (Session s = new Session())
+        {
+            s.StartLevel(2);
+            float ground = CurrentRigby.transform.position.y;
+            s.Do("tap 1000 300", "frames 10");
+            Assert.True(CurrentRigby.transform.position.y > ground + 100);
+            float top = ground;
+            for (int i = 0; i < 40; i++) { s.Do("frames 1"); top = Mathf.Max(top, CurrentRigby.transform.position.y); }
+            Assert.Equal(ground + 250, top, 1);
+            Assert.Equal(Rigby.EAnimationState.Ride, CurrentRigby.m_eCurState);
+            s.Do("tap 1000 300", "frames 3", "tap 1000 300");
+            for (int i = 0; i < 60; i++) { s.Do("frames 1"); top = Mathf.Max(top, CurrentRigby.transform.position.y); }
+            Assert.Equal(ground + 475, top, 1);
+            s.Do("frames 30", "hold 200 300", "frames 2");
+            Assert.Equal(Rigby.EAnimationState.Duck, CurrentRigby.m_eCurState);
+            s.Do("release", "frames 2");
+            Assert.Equal(Rigby.EAnimationState.Ride, CurrentRigby.m_eCurState);
+        }
+    }
+
+    [Fact]
+    public void Obstacles_TheRiderSmashesThemAHitCostsEnergyAndTheFifthEndsTheGame()
+    {
+        using (Session s = new Session())
+        {
+            s.StartLevel(2);
+            Assert.True(s.RunUntil(() => CurrentRigby.GetTotalHitCount() == 1));
+            s.Do("frames 2");
+            Assert.True(Shown("HitFx"));
+            Assert.Equal(1, s.Printed("[sound] zrock"));
+            Assert.NotEmpty(GameObject.FindGameObjectsWithTag("ObstacleParticle"));
+            Assert.NotEqual(0f, Camera.main.transform.eulerAngles.z);
+            Assert.Equal(80, s.Energy());
+            Assert.True(s.RunUntil(() => Shown("GameOver")));
+            Assert.Equal(1, s.Printed("[sound] zfall"));
+            Assert.Equal(4, s.Printed("[sound] zhit1") - 1);
+        }
+    }
+
+    [Fact]
+    public void Cans_GreenOnesScoreARisingStreakWithPopUps()
+    {
+        using (Session s = new Session())
+        {
+            s.StartLevel(1);
+            s.Autoplay(600, () => CurrentRigby.GetTotalScore() > 0);
+            s.Do("frames 20");
+            List<int> popups = new List<int>();
+            foreach (ScoreFont font in Object.FindObjectsOfType<ScoreFont>()) popups.Add(int.Parse(font.transform.GetChild(0).GetComponent<TextMesh>().text));
+            popups.Sort();
+            Assert.True(popups.Count >= 2);
+            for (int i = 0; i < popups.Count; i++) Assert.Equal(10 * (i + 1), popups[i]);
+            Assert.Equal(5 * popups.Count * (popups.Count + 1), CurrentRigby.GetTotalScore());
+            Assert.Equal(CurrentRigby.GetTotalScore().ToString(), Text("lbl_Score"));
+        }
+    }
+
+    [Theory]
+    [InlineData("Red", "TextEnergyImage(Clone)")]
+    [InlineData("White", "run lady(Clone)")]
+    [InlineData("Black", "KeyboardPowerUp(Clone)")]
+    [InlineData("Yellow", "Duck")]
+    [InlineData("Brown", "GUARDIAN(Clone)")]
+    [InlineData("Blue", "Unicorn(Clone)")]
+    [InlineData("Purple", "TextPowerBounceImage(Clone)")]
+    public void PowerUps_ACanFromMileFiveOnStartsItsPowerUp(string colour, string shows)
+    {
+        using (Session s = new Session())
+        {
+            s.StartLevel(5);
+            GameObject can = (GameObject)Object.Instantiate(Resources.Load("Prefabs/EnergyCans/" + colour + "EnergyCan"));
+            can.transform.position = CurrentRigby.transform.position;
+            s.Do("frames 2");
+            Assert.True(Shown(shows));
+            Assert.Equal(1, s.Printed("[sound] zbonus2"));
+            Assert.True(Obstacle.g_bPowerUpSpawned || colour == "Red");
+            if (colour == "Yellow") Assert.Equal(Rigby.EAnimationState.Fly, CurrentRigby.m_eCurState);
+            if (colour == "Purple") Assert.Equal(Rigby.EAnimationState.BounceUp, CurrentRigby.m_eCurState);
+        }
+    }
+
+    [Fact]
+    public void Pause_ByButtonBackKeyAndFocusThenResumeAndQuitToTheMenu()
+    {
+        using (Session s = new Session())
+        {
+            s.StartLevel(2);
+            s.Do("click btn_Pause");
+            Assert.True(Shown("Pause") && !Shown("GameUI"));
+            Assert.True(Main.g_pauseGame && Time.timeScale == 0f && Camera.main == null);
+            Assert.True(Shown("btn_SoundOff") && !Shown("btn_SoundOn"));
+            float x = ObstacleSpawner.m_pszISpawnedObstacleList[0].position.x;
+            s.Do("frames 10");
+            Assert.Equal(x, ObstacleSpawner.m_pszISpawnedObstacleList[0].position.x);
+            s.Do("click btn_Resume");
+            Assert.True(!Shown("Pause") && Shown("GameUI") && !Main.g_pauseGame && Time.timeScale == 1f);
+            s.Do("key Escape");
+            Assert.True(Shown("Pause"));
+            s.Do("key Escape", "focus false");
+            Assert.True(Shown("Pause"));
+            s.Do("click btn_Quit", "frames 2");
+            Assert.True(Shown("Controller") && Shown("MainMenu"));
+            Assert.Single(Object.FindObjectsOfType<Main>());
+            Assert.Equal(1, s.Printed("[content] request game_launch"));
+            Assert.Equal(1, s.Printed("[sound] zloop1"));
+            Assert.Equal(1f, Time.timeScale);
+        }
+    }
+
+    [Fact]
+    public void LevelComplete_TheGolfCartEndsTheMileWithStarsOneByOneProgressSavedAndNext()
+    {
+        using (Session s = new Session())
+        {
+            s.StartLevel(1);
+            s.Autoplay(1500, () => Shown("GameResult"));
+            Assert.True(Shown("GameResult") && !Shown("GameUI"));
+            Assert.Equal(1, PlayerPrefs.GetInt("currentLevel"));
+            int stars = PlayerPrefs.GetInt("StarCount0");
+            Assert.InRange(stars, 1, 3);
+            Assert.Equal(stars + 1, DisplayGameResult.m_StarsWon);
+            List<int> revealed = new List<int>();
+            for (int i = 0; i < 120; i++)
+            {
+                s.Do("frames 1");
+                int n = 0;
+                for (int k = 1; k <= 3; k++) if (Find("stars_" + k).transform.Find("starsenable").GetComponent<UISprite>().enabled) n++;
+                if (revealed.Count == 0 || revealed[revealed.Count - 1] != n) revealed.Add(n);
+            }
+            Assert.Equal(stars + 1, revealed.Count);
+            Assert.Equal(stars, revealed[revealed.Count - 1]);
+            Assert.Equal(CurrentRigby.GetTotalScore().ToString(), Text("lbl_scoreCount"));
+            s.Do("click btn_Next", "frames 2");
+            Assert.True(!Shown("GameResult") && Shown("GameUI"));
+            Assert.Equal(1, GameController.g_iCurrentLevel);
+            Assert.Equal(1, Main.g_iCurrentLevel);
+            Assert.True(Shown("InstructionsDoubleJump"));
+            Assert.NotEmpty(ObstacleSpawner.m_pszISpawnedObstacleList);
+            s.Do("click btn_Pause");
+            Assert.True(Shown("Pause"));
+        }
+    }
+
+    [Fact]
+    public void GameOver_InAMileOffersPlayAgainHomeAndMileSelect()
+    {
+        using (Session s = new Session())
+        {
+            s.StartLevel(2);
+            Assert.True(s.RunUntil(() => Shown("GameOver")));
+            Assert.Equal("2", Text("lbl_Mile"));
+            Assert.Equal(CurrentRigby.GetTotalScore().ToString(), Text("lbl_Score"));
+            s.Do("click btn_PlayAgain", "frames 2");
+            Assert.True(!Shown("GameOver") && Shown("GameUI"));
+            Assert.Equal(1, GameController.g_iCurrentLevel);
+            Assert.Equal(100, s.Energy());
+            Assert.True(s.RunUntil(() => Shown("GameOver")));
+            s.Do("click btn_MileSelect", "frames 2");
+            Assert.True(Shown("LevelSelect") && !Shown("MainMenu"));
+        }
+    }
+
+    [Fact]
+    public void GameOver_InEndlessShowsTheScoreAndSavesTheBest()
+    {
+        using (Session s = new Session("EndlessScore=5"))
+        {
+            s.StartEndless();
+            s.Autoplay(400);
+            Assert.True(s.RunUntil(() => Shown("GameOverEndless")));
+            int score = CurrentRigby.GetTotalScore();
+            Assert.True(score > 5);
+            Assert.Equal(score.ToString(), Find("GameOverEndless").transform.Find("lbl_Score").GetComponent<UILabel>().text);
+            Assert.Equal(score.ToString(), Find("GameOverEndless").transform.Find("lbl_Best").GetComponent<UILabel>().text);
+            Assert.Equal(score, PlayerPrefs.GetInt("EndlessScore"));
+            s.Do("click btn_Replay", "frames 2");
+            Assert.True(!Shown("GameOverEndless") && Shown("GameUI") && LevelManager.m_bEndless);
+            s.Do("click btn_Pause", "click btn_Quit", "frames 2");
+            s.Do("click btn_Start");
+            Assert.Equal(score.ToString(), Text("lbl_bestScoreCount"));
+        }
+    }
+
+    [Fact]
+    public void CameraController_KeepsOneGameCameraFromItsPrefabFoundByTag()
+    {
+        using (Session s = new Session())
+        {
+            Object.Destroy(Find("Main Camera"));
+            s.Do("frames 1");
+            GameObject first = CameraController.SharedInstance().CreateGameCamera(Vector3.zero, Vector3.zero);
+            GameObject second = CameraController.SharedInstance().CreateGameCamera(Vector3.zero, Vector3.zero);
+            Assert.Equal("GameCamera(Clone)", second.name);
+            s.Do("frames 1");
+            Assert.True(first == null && second != null);
+            Assert.Same(second, CameraController.SharedInstance().GetGameCamera());
+        }
+    }
+}
