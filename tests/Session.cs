@@ -122,7 +122,7 @@ public sealed class Session : IDisposable
     /// <summary>The energy bar once it has settled, in percent.</summary>
     public int Energy()
     {
-        Do("frames 60");
+        Do("frames 40");
         return (int)Math.Round(Find("EnergyFill").GetComponent<UISprite>().fillAmount * 100);
     }
 
