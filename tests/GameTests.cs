@@ -160,6 +160,25 @@ public class GameTests
     }
 
     [Fact]
+    public void SoundOffAndOn_InThePausePanelSaveTheFlagAndMuteWhatPlaysAndWhatComes()
+    {
+        using (Session s = new Session())
+        {
+            s.StartLevel(2);
+            AudioSource music = Find("Audio: Audio/zloop1").GetComponent<AudioSource>();
+            s.Do("click btn_Pause", "click btn_SoundOff");
+            Assert.True(music.mute && !GetPanels.g_bSoundOn);
+            Assert.Equal(1, PlayerPrefs.GetInt("SoundOn"));
+            Assert.True(Shown("btn_SoundOn") && !Shown("btn_SoundOff"));
+            s.Do("click btn_Resume", "tap 1000 300");
+            Assert.Equal(1, s.Printed("[sound] zjump muted"));
+            s.Do("click btn_Pause", "click btn_SoundOn");
+            Assert.True(!music.mute && GetPanels.g_bSoundOn);
+            Assert.Equal(0, PlayerPrefs.GetInt("SoundOn"));
+        }
+    }
+
+    [Fact]
     public void LevelComplete_TheGolfCartEndsTheMileWithStarsOneByOneProgressSavedAndNext()
     {
         using (Session s = new Session())

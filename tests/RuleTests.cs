@@ -122,7 +122,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void LevelManager_ReplayKeepsTheMileAndNextOnTheLastMileGoesToMileSelect()
+    public void LevelManager_ReplayKeepsTheMileHomeGoesToTheMenuAndNextOnTheLastMileToMileSelect()
     {
         using (Session s = new Session())
         {
@@ -132,6 +132,13 @@ public class RuleTests
             Assert.Equal(4, GameController.g_iCurrentLevel);
             Assert.Equal(new[] { "rock", "trashcans", "paintcans", "crate", "propane", "tunnel", "shorttunnel", "arcade" }, Spawned());
             Assert.True(Shown("GameUI") && !Shown("GameResult"));
+        }
+        using (Session s = new Session())
+        {
+            s.StartLevel(3);
+            EndMile(s, 0, 9, false);
+            s.Do("click btn_Home", "frames 2");
+            Assert.True(Shown("MainMenu") && Shown("Controller"));
         }
         using (Session s = new Session())
         {
