@@ -85,7 +85,7 @@ public class GameTests
             Assert.Equal(80, s.Energy());
             Assert.True(s.RunUntil(() => Shown("GameOver")));
             Assert.Equal(1, s.Printed("[sound] zfall"));
-            Assert.Equal(4, s.Printed("[sound] zhit1") - 1);
+            Assert.Equal(5, s.Printed("[sound] zhit1"));
         }
     }
 
