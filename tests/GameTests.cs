@@ -132,6 +132,24 @@ public class GameTests
     }
 
     [Fact]
+    public void PowerUps_CansAreOnlyPlacedFromMileFiveOn()
+    {
+        using (Session s = new Session())
+        {
+            s.StartLevel(4);
+            s.Autoplay(2000, () => Obstacle.g_bPowerUpSpawned || Shown("GameResult"));
+            Assert.True(Shown("GameResult"));
+            Assert.False(Obstacle.g_bPowerUpSpawned);
+        }
+        using (Session s = new Session())
+        {
+            s.StartLevel(10);
+            s.Autoplay(2000, () => Obstacle.g_bPowerUpSpawned);
+            Assert.True(Obstacle.g_bPowerUpSpawned);
+        }
+    }
+
+    [Fact]
     public void Pause_ByButtonBackKeyAndFocusThenResumeAndQuitToTheMenu()
     {
         using (Session s = new Session())

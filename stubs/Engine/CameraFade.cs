@@ -52,7 +52,6 @@ public class CameraFade : MonoBehaviour
     {
         if (Alpha <= 0f) return;
         if (s_Texture == null) s_Texture = new Texture2D(1, 1) { name = "CameraFade" };
-        GUI.depth = -1000;
         GUI.color = new Color(m_Color.r, m_Color.g, m_Color.b, Alpha);
         GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), s_Texture);
         GUI.color = Color.white;

@@ -248,11 +248,6 @@ namespace UnityEngine
             s_Invokes.RemoveAll(p => p.target == (object)target && (method == null || p.method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return s_Invokes.Exists(p => p.target == (object)target && p.method == method);
-        }
-
         static void RunInvokes()
         {
             List<Pending> due = s_Invokes.FindAll(p => p.due <= Time.s_Time + 1e-6);
@@ -270,8 +265,6 @@ namespace UnityEngine
             Step(co);
             return co;
         }
-
-        internal static void StopCoroutines(MonoBehaviour owner) { s_Coroutines.RemoveAll(c => c.m_Owner == (object)owner); }
 
         static void Step(Coroutine co)
         {

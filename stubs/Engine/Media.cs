@@ -35,7 +35,6 @@ namespace UnityEngine
         }
 
         public bool isPlaying { get { return m_Playing.Count > 0; } }
-        public bool IsPlaying(string name) { return m_Playing.ContainsKey(name); }
 
         public bool Play() { return clip != null && Play(clip.name); }
 
@@ -55,7 +54,6 @@ namespace UnityEngine
         }
 
         public void Stop() { m_Playing.Clear(); }
-        public void Stop(string name) { m_Playing.Remove(name); }
 
         bool Known(string animation)
         {

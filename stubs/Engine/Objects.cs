@@ -9,7 +9,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute { }
 
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+    public enum PrimitiveType { Cube = 3 }
 
     public class Object
     {
@@ -17,8 +17,6 @@ namespace UnityEngine
         internal readonly int m_InstanceId = ++s_NextId;
         internal bool m_Destroyed;
         internal string m_Name = "";
-
-        public int GetInstanceID() { return m_InstanceId; }
 
         public virtual string name { get { return m_Name; } set { m_Name = value; } }
 
@@ -85,7 +83,6 @@ namespace UnityEngine
         {
             get { return m_ActiveSelf && !m_Destroyed && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy); }
         }
-        public bool CompareTag(string tag) { return m_Tag == tag; }
 
         public void SetActive(bool value) { Engine.SetActive(this, value, false); }
         public void SetActiveRecursively(bool state) { Engine.SetActive(this, state, true); }
@@ -100,20 +97,12 @@ namespace UnityEngine
                 if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public T[] GetComponents<T>()
-        {
-            List<T> found = new List<T>();
-            foreach (Component c in m_Components)
-                if (!c.m_Destroyed && c is T) found.Add((T)(object)c);
-            return found.ToArray();
-        }
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
         public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
         /// <summary>Calls the named method on every script of this object; an argument goes to a
         /// method that takes one.</summary>
@@ -168,14 +157,12 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 
         public Renderer renderer { get { return m_GameObject.renderer; } }
         public Collider collider { get { return m_GameObject.collider; } }
         public Animation animation { get { return m_GameObject.animation; } }
         public Camera camera { get { return m_GameObject.camera; } }
         public GUITexture guiTexture { get { return m_GameObject.guiTexture; } }
-        public Rigidbody rigidbody { get { return m_GameObject.rigidbody; } }
 
         public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
@@ -217,9 +204,7 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
         public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 }

@@ -23,7 +23,7 @@ public class OTFilledSprite : OTSprite
 
 public class OTSpriteSheet : MonoBehaviour
 {
-    public Vector2 _framesXY = Vector2.one;
+    public Vector2 _framesXY = new Vector2(1, 1);
 }
 
 public class OTAnimatingSprite : OTSprite

@@ -35,7 +35,6 @@ namespace UnityEngine
         }
 
         public void SetTextureScale(string propertyName, Vector2 scale) { m_Scales[propertyName] = scale; }
-        public Vector2 GetTextureScale(string propertyName) { Vector2 v; return m_Scales.TryGetValue(propertyName, out v) ? v : Vector2.one; }
     }
 
     public class Renderer : Component
@@ -50,8 +49,6 @@ namespace UnityEngine
             get { return m_Material ?? (m_Material = new Material()); }
             set { m_Material = value; }
         }
-
-        public bool isVisible { get { return m_WasVisible; } }
 
         internal static void UpdateVisibility()
         {
@@ -75,9 +72,6 @@ namespace UnityEngine
     {
         public float orthographicSize = 360f;
         public bool orthographic = true;
-        public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f, farClipPlane = 1000f;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 
         public static Camera main
         {
@@ -137,7 +131,7 @@ namespace UnityEngine
 
     public class GUIStyleState
     {
-        public Color textColor = Color.black;
+        public Color textColor;
     }
 
     public class GUIStyle
@@ -151,7 +145,6 @@ namespace UnityEngine
     public static class GUI
     {
         public static Color color = Color.white;
-        public static int depth;
 
         public static void DrawTexture(Rect position, Texture image)
         {

@@ -37,13 +37,13 @@ namespace UnityEngine
         public static ScreenOrientation orientation { get; set; }
     }
 
-    public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32, Home = 278, Menu = 319, Mouse0 = 323 }
+    public enum KeyCode { None = 0, Escape = 27, Home = 278 }
 
     /// <summary>Keys, and one touch reported through the mouse calls (screen points, y up).</summary>
     public static class Input
     {
         static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>();
-        static bool s_Touching, s_TouchDown, s_TouchUp;
+        static bool s_TouchDown, s_TouchUp;
 
         public static Vector3 mousePosition { get; private set; }
         public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.LandscapeLeft; } }
@@ -51,24 +51,22 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
-        public static bool GetMouseButton(int button) { return button == 0 && s_Touching; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_TouchDown; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && s_TouchUp; }
 
         /// <summary>The device's part: a key goes down or up before the next frame.</summary>
         public static void PressKey(KeyCode key) { s_Held.Add(key); s_Down.Add(key); }
         public static void ReleaseKey(KeyCode key) { s_Held.Remove(key); s_Up.Add(key); }
-        public static void TouchDown(float x, float y) { mousePosition = new Vector3(x, y, 0); s_Touching = true; s_TouchDown = true; }
-        public static void TouchUp() { s_Touching = false; s_TouchUp = true; }
+        public static void TouchDown(float x, float y) { mousePosition = new Vector3(x, y, 0); s_TouchDown = true; }
+        public static void TouchUp() { s_TouchUp = true; }
 
         internal static void EndFrame() { s_Down.Clear(); s_Up.Clear(); s_TouchDown = false; s_TouchUp = false; }
-        internal static void Reset() { s_Held.Clear(); EndFrame(); s_Touching = false; mousePosition = Vector3.zero; }
+        internal static void Reset() { s_Held.Clear(); EndFrame(); mousePosition = Vector3.zero; }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Engine.Log("[log] " + message); }
-        public static void LogWarning(object message) { Engine.Log("[warning] " + message); }
         public static void LogError(object message) { Engine.Log("[error] " + message); }
         public static void LogException(Exception e) { Engine.LogException(e); }
     }
@@ -126,9 +124,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out i) ? i : defaultValue;
         }
         public static void SetInt(string key, int value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); }
-        public static string GetString(string key) { string v; return Values.TryGetValue(key, out v) ? v : ""; }
-        public static void SetString(string key, string value) { Values[key] = value; }
-        public static void DeleteAll() { Values.Clear(); }
 
         public static void Save()
         {
