@@ -28,8 +28,6 @@ namespace UnityEngine
 
         /// <summary>Where logs go (standard output unless the player or a test says otherwise).</summary>
         public static Action<string> Output = Console.WriteLine;
-        /// <summary>Every exception a script threw, logged and passed over as the engine does.</summary>
-        public static readonly List<Exception> Exceptions = new List<Exception>();
         /// <summary>What OnGUI drew in the last frame.</summary>
         public static readonly List<string> Gui = new List<string>();
 
@@ -44,11 +42,10 @@ namespace UnityEngine
                 foreach (Component c in go.m_Components) c.m_Destroyed = true;
             }
             s_Objects.Clear(); s_Scenes.Clear(); s_PendingAwake.Clear(); s_Invokes.Clear(); s_Coroutines.Clear();
-            s_TimedDestroys.Clear(); s_DestroyQueue.Clear(); Exceptions.Clear(); Gui.Clear();
+            s_TimedDestroys.Clear(); s_DestroyQueue.Clear(); Gui.Clear();
             s_Building = 0; s_AssetBuilding = 0; s_PendingScene = -1; s_PendingOperation = null;
             Time.Reset(); Input.Reset(); Resources.Reset(); Physics.Reset(); AudioSource.Reset();
             Random.seed = Random.StartSeed;
-            Application.loadedLevel = 0;
         }
 
         public static void RegisterScene(int index, Action build) { s_Scenes[index] = build; }
@@ -56,7 +53,6 @@ namespace UnityEngine
         /// <summary>Builds the scene and wakes its objects, as the player does at launch.</summary>
         public static void LoadFirstScene(int index)
         {
-            Application.loadedLevel = index;
             Build(s_Scenes[index]);
         }
 
@@ -188,7 +184,7 @@ namespace UnityEngine
 
         /// <summary>Calls a script's method by name, as the engine calls its messages; false when it
         /// has none. An exception is logged and passed over.</summary>
-        public static bool Call(Component c, string name, object arg)
+        internal static bool Call(Component c, string name, object arg)
         {
             MethodInfo m = FindMethod(c.GetType(), name);
             if (m == null) return false;
@@ -216,7 +212,6 @@ namespace UnityEngine
 
         internal static void LogException(Exception e)
         {
-            Exceptions.Add(e);
             string at = e.StackTrace == null ? "" : e.StackTrace.Split('\n')[0].Trim();
             Log("[exception] " + e.GetType().Name + ": " + e.Message + " " + at);
         }
@@ -457,7 +452,6 @@ namespace UnityEngine
                 if (!root.m_Persistent) DestroyNow(root);
             s_Objects.RemoveAll(g => g.m_Destroyed);
             s_TimedDestroys.RemoveAll(t => !t.Key);
-            Application.loadedLevel = index;
             Build(s_Scenes[index]);
             op.progress = 1f;
             op.isDone = true;

@@ -11,7 +11,6 @@ namespace UnityEngine
         /// <summary>The function the clip's event sends to its object at the clip's end, if any.</summary>
         public string endEvent;
 
-        public AnimationClip() { }
         public AnimationClip(string name, float length, string endEvent = null) { m_Name = name; this.length = length; this.endEvent = endEvent; }
     }
 

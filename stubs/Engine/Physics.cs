@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger = true;
 
         internal virtual bool Bounds(out Vector3 min, out Vector3 max) { min = max = transform.position; return false; }
     }
@@ -31,8 +30,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public bool useGravity = true;
-        public bool isKinematic;
     }
 
     public static class Physics
@@ -59,8 +56,7 @@ namespace UnityEngine
             foreach (Component c in Engine.FindComponents(typeof(Rigidbody)))
             {
                 Rigidbody body = (Rigidbody)c;
-                if (body.isKinematic) continue;
-                if (body.useGravity) body.velocity += gravity * dt;
+                body.velocity += gravity * dt;
                 body.transform.position += body.velocity * dt;
             }
 

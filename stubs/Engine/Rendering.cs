@@ -20,7 +20,6 @@ namespace UnityEngine
         public Texture mainTexture;
         public Vector2 mainTextureOffset;
         public int renderQueue = 2000;
-        public Color color = Color.white;
         readonly Dictionary<string, Vector2> m_Scales = new Dictionary<string, Vector2>();
 
         public Material() { m_Name = "Default-Material"; }
@@ -30,7 +29,6 @@ namespace UnityEngine
             mainTexture = source.mainTexture;
             mainTextureOffset = source.mainTextureOffset;
             renderQueue = source.renderQueue;
-            color = source.color;
             foreach (KeyValuePair<string, Vector2> kv in source.m_Scales) m_Scales[kv.Key] = kv.Value;
         }
 
@@ -71,7 +69,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 360f;
-        public bool orthographic = true;
 
         public static Camera main
         {
@@ -119,7 +116,6 @@ namespace UnityEngine
     public class GUITexture : Behaviour
     {
         public Texture texture;
-        public Color color = Color.white;
     }
 
     public class TextMesh : Component

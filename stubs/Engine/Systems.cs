@@ -79,7 +79,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static int loadedLevel { get; internal set; }
         public static void LoadLevel(int index) { Engine.LoadLevel(index); }
         /// <summary>The scene is built at the end of the frame; the operation is done then.</summary>
         public static AsyncOperation LoadLevelAsync(int index) { return Engine.LoadLevel(index); }
