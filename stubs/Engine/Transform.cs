@@ -21,6 +21,7 @@ namespace UnityEngine
             set
             {
                 // The world position, turn and size stay as they are, as the engine does.
+                if (ReferenceEquals(value, m_Parent)) return;
                 Vector3 pos = position, scale = lossyScale;
                 float angle = WorldAngle();
                 SetParentLocal(value);
