@@ -120,9 +120,8 @@ public class GameTests
         using (Session s = new Session())
         {
             s.StartLevel(5);
-            GameObject can = (GameObject)Object.Instantiate(Resources.Load("Prefabs/EnergyCans/" + colour + "EnergyCan"));
-            can.transform.position = CurrentRigby.transform.position;
-            s.Do("frames 2");
+            s.TakeCans(1, colour);
+            s.Do("frames 1");
             Assert.True(Shown(shows));
             Assert.Equal(1, s.Printed("[sound] zbonus2"));
             Assert.True(Obstacle.g_bPowerUpSpawned || colour == "Red");

@@ -82,21 +82,10 @@ public class RuleTests
         }
     }
 
-    /// <summary>Green cans put where Rigby is, one a frame: he takes them.</summary>
-    static void TakeCans(Session s, int count, string colour = "Green")
-    {
-        for (int i = 0; i < count; i++)
-        {
-            GameObject can = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/EnergyCans/" + colour + "EnergyCan"));
-            can.transform.position = CurrentRigby.transform.position;
-            s.Do("frames 1");
-        }
-    }
-
     /// <summary>Rigby takes the given green cans and a hit, then the mile ends.</summary>
     static void EndMile(Session s, int collected, int placed, bool hit)
     {
-        TakeCans(s, collected);
+        s.TakeCans(collected);
         if (hit) Assert.True(s.RunUntil(() => CurrentRigby.GetTotalHitCount() == 1));
         Obstacle.g_iTotalGreenCans = placed;
         EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_ENVIRONMENT_STOPMOVEMENT, false);
@@ -183,11 +172,11 @@ public class RuleTests
         using (Session s = new Session())
         {
             s.StartLevel(2);
-            TakeCans(s, 2);
+            s.TakeCans(2);
             Assert.Equal(30, CurrentRigby.GetTotalScore());
             Assert.True(s.RunUntil(() => CurrentRigby.GetTotalHitCount() == 1));
-            TakeCans(s, 1, "Red");
-            TakeCans(s, 1);
+            s.TakeCans(1, "Red");
+            s.TakeCans(1);
             Assert.Equal(40, CurrentRigby.GetTotalScore());
             Assert.True(s.RunUntil(() => CurrentRigby.GetTotalHitCount() == 2));
             Assert.Equal(80, s.Energy());

@@ -126,6 +126,17 @@ public sealed class Session : IDisposable
         return (int)Math.Round(Find("EnergyFill").GetComponent<UISprite>().fillAmount * 100);
     }
 
+    /// <summary>Cans put where Rigby is, one a frame: he takes them.</summary>
+    public void TakeCans(int count, string colour = "Green")
+    {
+        for (int i = 0; i < count; i++)
+        {
+            GameObject can = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/EnergyCans/" + colour + "EnergyCan"));
+            can.transform.position = CurrentRigby.transform.position;
+            Do("frames 1");
+        }
+    }
+
     public int Printed(string text) { return Log.FindAll(l => l.Contains(text)).Count; }
 
     public static GameObject Find(string name) { return GameObject.Find(name); }
