@@ -36,6 +36,7 @@ public class LevelManager : EventListener
 	private int m_iNextObstacle;
 	private bool m_bMovementStopped;
 	private bool m_bRestartLevel;
+	private bool m_bShowResult;
 	private int m_iGreenCansAtStart;
 
 	public LevelManager()
@@ -103,6 +104,13 @@ public class LevelManager : EventListener
 
 	public void Update()
 	{
+		// The result is shown here, once the stop has reached every listener and the frame's
+		// destroys are done, so that nothing they play stops the reveal.
+		if (m_bShowResult)
+		{
+			m_bShowResult = false;
+			ShowGameResult();
+		}
 		// Next level and replay start here, after the other listeners have cleared the old level.
 		if (m_bRestartLevel)
 		{
@@ -164,8 +172,7 @@ public class LevelManager : EventListener
 
 			case EventId.EVENT_ENVIRONMENT_STOPMOVEMENT:
 				m_bMovementStopped = true;
-				if (!m_bEndless)
-					ShowGameResult();
+				m_bShowResult = !m_bEndless;
 				break;
 
 			case EventId.EVENT_APPLICATION_GAMEOVER:

@@ -230,6 +230,24 @@ public class GameTests
     }
 
     [Fact]
+    public void LevelComplete_AMileEndedDuringTheDuckFlightStillRevealsItsStars()
+    {
+        using (Session s = new Session("currentLevel=4"))
+        {
+            s.StartLevel(5);
+            s.Autoplay(3000, () => ObstacleSpawner.m_pszISpawnedObstacleList.Exists(t => t != null && t.name.StartsWith("golf")));
+            s.TakeCans(1, "Yellow");
+            Assert.Equal(Rigby.EAnimationState.Fly, CurrentRigby.m_eCurState);
+            Assert.True(s.RunUntil(() => Shown("GameResult")));
+            s.Do("frames 120");
+            int revealed = 0;
+            for (int k = 1; k <= 3; k++) if (Find("stars_" + k).transform.Find("starsenable").GetComponent<UISprite>().enabled) revealed++;
+            Assert.Equal(PlayerPrefs.GetInt("StarCount4"), revealed);
+            Assert.Equal(CurrentRigby.GetTotalScore().ToString(), Text("lbl_scoreCount"));
+        }
+    }
+
+    [Fact]
     public void GameOver_InAMileOffersPlayAgainHomeAndMileSelect()
     {
         using (Session s = new Session())

@@ -89,6 +89,7 @@ public class RuleTests
         if (hit) Assert.True(s.RunUntil(() => CurrentRigby.GetTotalHitCount() == 1));
         Obstacle.g_iTotalGreenCans = placed;
         EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_ENVIRONMENT_STOPMOVEMENT, false);
+        s.Do("frames 1");
     }
 
     [Theory]
