@@ -9,7 +9,7 @@ public class GameTests
     [Fact]
     public void PlayLevel_TheTileFadesOutThenTheGameShowsTheMileTagInstructionAndObstacles()
     {
-        using (Session s = new Session())
+        using (Session s = new Session("currentLevel=1"))
         {
             s.Do("click btn_Start", "click btn_Challenge", "click tex_Level2", "frames 30");
             Assert.True(Shown("Controller") && !Shown("LevelSelect"));
@@ -232,7 +232,7 @@ public class GameTests
     [Fact]
     public void LevelComplete_AMileEndedDuringTheDuckFlightStillRevealsItsStars()
     {
-        using (Session s = new Session("currentLevel=4"))
+        using (Session s = new Session())
         {
             s.StartLevel(5);
             s.Autoplay(3000, () => ObstacleSpawner.m_pszISpawnedObstacleList.Exists(t => t != null && t.name.StartsWith("golf")));

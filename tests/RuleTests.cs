@@ -204,7 +204,7 @@ public class RuleTests
     [Fact]
     public void ObstacleSpawner_TheFirstComesAt1200PushedBackAtTheStartAndTheRestFollowWithGaps()
     {
-        using (Session s = new Session())
+        using (Session s = new Session("currentLevel=1"))
         {
             s.Do("click btn_Start", "click btn_Challenge", "click tex_Level2");
             Assert.True(s.RunUntil(() => Shown("UI") && ObstacleSpawner.m_pszISpawnedObstacleList.Count == 1));
@@ -219,7 +219,6 @@ public class RuleTests
     [Theory]
     [InlineData(null, 1, 1)]
     [InlineData("currentLevel=5", 1, 5)]
-    [InlineData("currentLevel=1", 4, 2)]
     public void DisplayGameResult_MovesProgressUpByOneAtMost(string saved, int tile, int progress)
     {
         using (Session s = new Session(saved))

@@ -100,9 +100,11 @@ public sealed class Session : IDisposable
         return best;
     }
 
-    /// <summary>From the main menu into a mile (tile 1 goes through the instructions first).</summary>
+    /// <summary>From the main menu into a mile (tile 1 goes through the instructions first), with
+    /// the saved progress of a player who has opened it.</summary>
     public void StartLevel(int tile)
     {
+        if (PlayerPrefs.GetInt("currentLevel") < tile - 1) PlayerPrefs.SetInt("currentLevel", tile - 1);
         Do("click btn_Start", "click btn_Challenge", "click tex_Level" + tile);
         if (tile == 1) Do("click btn_Play");
         Do("frames 70");

@@ -73,9 +73,12 @@ namespace StandIn
                         break;
                     case "key":
                         KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), rest, true);
-                        Input.PressKey(key);
+                        // A web view in front takes the back key, as on the device.
+                        UniWebView page = key == KeyCode.Escape ? Array.Find(UnityEngine.Object.FindObjectsOfType<UniWebView>(), w => w.Shown) : null;
+                        if (page != null) page.SendMessage("OnClick", "back");
+                        else Input.PressKey(key);
                         Engine.Frame();
-                        Input.ReleaseKey(key);
+                        if (page == null) Input.ReleaseKey(key);
                         Engine.Frame();
                         break;
                     case "click":
@@ -116,13 +119,16 @@ namespace StandIn
         }
 
         /// <summary>Clicks the active object of that name, as a touch on it does: its collider must
-        /// take touches.</summary>
+        /// take touches, and no active child's collider may cover it (the front-most one takes them).</summary>
         static void Click(string rest)
         {
             string[] parts = rest.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
             GameObject go = parts.Length > 0 ? GameObject.Find(parts[0]) : null;
             if (go == null) { Engine.Log("[click] no active object named " + rest); return; }
             if (go.collider != null && !go.collider.enabled) { Engine.Log("[click] " + parts[0] + " takes no touches"); return; }
+            foreach (Transform child in go.transform)
+                if (child.gameObject.activeSelf && child.collider != null && child.collider.enabled)
+                { Engine.Log("[click] " + parts[0] + " is covered by " + child.name + ", which takes the touch"); return; }
             go.SendMessage("OnClick", parts.Length > 1 ? parts[1] : null);
         }
 

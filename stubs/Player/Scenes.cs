@@ -87,8 +87,9 @@ namespace StandIn
                 GameObject stars = Obj("stars", tile.gameObject, active: false);
                 foreach (string count in new[] { "one", "two", "three" })
                     Sprite("Star", Obj("stars" + count, stars), "stars" + count);
-                // The first mile is open on a new install.
-                Sprite("tex_Background", tile.gameObject, "locked", active: i > 1);
+                // The first mile is open on a new install. The lock sprite covers the tile and takes
+                // its touches until the tile is opened.
+                Box(Sprite("tex_Background", tile.gameObject, "locked", active: i > 1).gameObject, 200, 80);
                 Label("levelNumber", tile.gameObject, i.ToString(), active: i == 1);
                 Sprite("tex_unLock", tile.gameObject, "unlocked", active: i == 1);
             }
