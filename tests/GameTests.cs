@@ -211,8 +211,7 @@ public class GameTests
             for (int i = 0; i < 120; i++)
             {
                 s.Do("frames 1");
-                int n = 0;
-                for (int k = 1; k <= 3; k++) if (Find("stars_" + k).transform.Find("starsenable").GetComponent<UISprite>().enabled) n++;
+                int n = StarsRevealed();
                 if (revealed.Count == 0 || revealed[revealed.Count - 1] != n) revealed.Add(n);
             }
             Assert.Equal(stars + 1, revealed.Count);
@@ -240,9 +239,7 @@ public class GameTests
             Assert.Equal(Rigby.EAnimationState.Fly, CurrentRigby.m_eCurState);
             Assert.True(s.RunUntil(() => Shown("GameResult")));
             s.Do("frames 120");
-            int revealed = 0;
-            for (int k = 1; k <= 3; k++) if (Find("stars_" + k).transform.Find("starsenable").GetComponent<UISprite>().enabled) revealed++;
-            Assert.Equal(PlayerPrefs.GetInt("StarCount4"), revealed);
+            Assert.Equal(PlayerPrefs.GetInt("StarCount4"), StarsRevealed());
             Assert.Equal(CurrentRigby.GetTotalScore().ToString(), Text("lbl_scoreCount"));
         }
     }

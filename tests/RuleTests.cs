@@ -217,13 +217,13 @@ public class RuleTests
     }
 
     [Theory]
-    [InlineData(null, 1, 1)]
-    [InlineData("currentLevel=5", 1, 5)]
-    public void DisplayGameResult_MovesProgressUpByOneAtMost(string saved, int tile, int progress)
+    [InlineData(null, 1)]
+    [InlineData("currentLevel=5", 5)]
+    public void DisplayGameResult_MovesProgressUpByOneAtMost(string saved, int progress)
     {
         using (Session s = new Session(saved))
         {
-            s.StartLevel(tile);
+            s.StartLevel(1);
             EndMile(s, 0, 9, false);
             Assert.Equal(progress, PlayerPrefs.GetInt("currentLevel"));
         }

@@ -144,6 +144,12 @@ public sealed class Session : IDisposable
     public static GameObject Find(string name) { return GameObject.Find(name); }
     public static string Text(string name) { return Find(name).GetComponent<UILabel>().text; }
     public static bool Shown(string name) { return Find(name) != null; }
+    public static int StarsRevealed()
+    {
+        int n = 0;
+        for (int k = 1; k <= 3; k++) if (Find("stars_" + k).transform.Find("starsenable").GetComponent<UISprite>().enabled) n++;
+        return n;
+    }
 
     public void Dispose()
     {
