@@ -62,9 +62,8 @@ public sealed class Session : IDisposable
             Transform next = NextObstacle();
             string name = next == null ? "" : next.name;
             float x = next == null ? 9999 : next.position.x;
-            if (held != null && (held == null || held.position.x + 350 < -520)) { Do("release"); held = null; continue; }
-            if (held == null && name.StartsWith("tunnel") && x - 350 < -300) { Do("hold 200 300"); held = next; continue; }
-            if (held == null && name.StartsWith("shorttunnel") && x - 150 < -300) { Do("hold 200 300"); held = next; continue; }
+            if (held != null && held.position.x + 350 < -520) { Do("release"); held = null; continue; }
+            if (held == null && name.Contains("tunnel") && x - HalfLength(next) < -300) { Do("hold 200 300"); held = next; continue; }
             if (held == null && (name.StartsWith("crate") || name.StartsWith("propane")) && x < 0 && !Jumped(next))
             {
                 Do("tap 1000 300", "frames 3", "tap 1000 300");
@@ -93,11 +92,15 @@ public sealed class Session : IDisposable
         foreach (Transform t in ObstacleSpawner.m_pszISpawnedObstacleList)
         {
             if (t == null) continue;
-            float half = t.name.StartsWith("tunnel") ? 350 : t.name.StartsWith("shorttunnel") ? 150 : 60;
-            if (t.position.x + half < -490) continue;
+            if (t.position.x + HalfLength(t) < -490) continue;
             if (best == null || t.position.x < best.position.x) best = t;
         }
         return best;
+    }
+
+    static float HalfLength(Transform obstacle)
+    {
+        return obstacle.name.StartsWith("tunnel") ? 350 : obstacle.name.StartsWith("shorttunnel") ? 150 : 60;
     }
 
     /// <summary>From the main menu into a mile (tile 1 goes through the instructions first), with

@@ -44,7 +44,7 @@ public class OTAnimatingSprite : OTSprite
 
     public void Play() { m_Playing = true; m_Elapsed = 0f; m_Once = !looping; }
     public void Play(string frameset) { animationFrameset = frameset; Play(); }
-    public void PlayOnce(string frameset) { animationFrameset = frameset; m_Playing = true; m_Elapsed = 0f; m_Once = true; }
+    public void PlayOnce(string frameset) { Play(frameset); m_Once = true; }
     public void Pauze() { m_Playing = false; }
     public void Resume() { m_Playing = true; }
     public void Stop() { m_Playing = false; m_Elapsed = 0f; }
