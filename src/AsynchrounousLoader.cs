@@ -14,9 +14,9 @@ public class AsynchrounousLoader : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		//Loading the background image
-		LoaderImage = (Texture2D) Resources.Load("/Textures/loadingImage");
-		SeekBarOutline = (Texture2D) Resources.Load("/Textures/SeekBarOutline");
-		SeekBarFiller = (Texture2D) Resources.Load("/Textures/SeekBarFiller");
+		LoaderImage = (Texture2D) Resources.Load("Textures/loadingImage");
+		SeekBarOutline = (Texture2D) Resources.Load("Textures/SeekBarOutline");
+		SeekBarFiller = (Texture2D) Resources.Load("Textures/SeekBarFiller");
 	}
 	
 	//Function to load Level By Number

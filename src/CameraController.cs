@@ -45,6 +45,15 @@ public class CameraController {
 		// load prefab camera from Resources 
 		m_gameCamera = Object.Instantiate( Resources.Load( "Prefabs/CameraPrefabs/GameCamera" ) ) as GameObject;
 		// Null if the prefab is missing or is not a GameObject.
+		if( m_gameCamera )
+		{
+			m_gameCamera.transform.position = pos;
+			m_gameCamera.transform.eulerAngles = rot;
+			m_gameCamera.camera.fieldOfView = fovAngle;
+			m_gameCamera.camera.nearClipPlane = nearPlane;
+			m_gameCamera.camera.farClipPlane = farPlane;
+			m_gameCamera.camera.clearFlags = flags;
+		}
 		return m_gameCamera;
 	}
 	

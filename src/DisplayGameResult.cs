@@ -3,7 +3,7 @@ using UnityEngine;
 public class DisplayGameResult : MonoBehaviour {
     /// <summary>
     /// 1-based index of the next star to show. It is static, so it persists across instances until
-    /// OnDisable resets it to 1.
+    /// OnDisable resets it to 1. Stars are shown while it is at most m_StarsWon.
     /// </summary>
     static int m_StarCount = 1;
     public static int m_StarsWon;
@@ -46,9 +46,9 @@ public class DisplayGameResult : MonoBehaviour {
     }
 
     public void PlayStarAnimation() {
-        // Stops once the count reaches m_StarsWon. Each call shows one star and its score, then
+        // Stops once the count passes m_StarsWon. Each call shows one star and its score, then
         // advances.
-        if (m_StarCount != m_StarsWon) {
+        if (m_StarCount <= m_StarsWon) {
             GameObject ptrStarObj = GameObject.Find("stars_" + m_StarCount.ToString()).transform.FindChild("starsenable").gameObject;
             GameObject scoreObj = GameObject.Find("lbl_scoreCount");
             scoreObj.GetComponent<UILabel>().text = m_iScore[m_StarCount - 1].ToString();
@@ -72,13 +72,13 @@ public class DisplayGameResult : MonoBehaviour {
             scoreObj.GetComponent<UILabel>().enabled = true;
             scoreObj.animation.Play();
             m_StarCount += 1;
-        }//if(m_StarCount != m_StarsWon) ends
+        }//if(m_StarCount <= m_StarsWon) ends
     }//PlayStarAnimation ends
     /// <summary>
     /// Blend layers the shake over any clip each camera is already playing.
     /// </summary>
     public void PlayCameraAnimation() {
-        if (m_StarCount != m_StarsWon) {
+        if (m_StarCount <= m_StarsWon) {
             Camera[] nCameras = Camera.allCameras;
             foreach (Camera camera in nCameras) {
                 if (camera.GetComponent<Animation>() != null) {
@@ -90,6 +90,6 @@ public class DisplayGameResult : MonoBehaviour {
                     }
                 }
             }
-        }//if(m_StarCount != m_StarsWon) ends
+        }//if(m_StarCount <= m_StarsWon) ends
     }
 }

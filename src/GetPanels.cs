@@ -65,9 +65,9 @@ public class GetPanels : MonoBehaviour, EventListener
 	
 	void Update()
 	{
-		// Back toggles between pause and resume. It does nothing on game-over and result panels.
-		// Home uses GetKey, so it fires on every frame it is held.
-		if(Input.GetKeyUp(KeyCode.Escape) || Input.GetKey(KeyCode.Home))//Hardware OS button : Back
+		// Back or Home toggles between pause and resume, once per press. It does nothing on
+		// game-over and result panels.
+		if(Input.GetKeyUp(KeyCode.Escape) || Input.GetKeyUp(KeyCode.Home))//Hardware OS button : Back
 		{
 			if(enabledPanel != m_UIpanelpause &&
 				enabledPanel != m_UIpaneGameOver &&

@@ -206,8 +206,8 @@ public class LevelManager : EventListener
 			PlayerPrefs.Save();
 		}
 
-		// The reveal stops when its count reaches m_StarsWon; each star shows its share of the score.
-		DisplayGameResult.m_StarsWon = iStars + 1;
+		// The reveal shows m_StarsWon stars; each star shows its share of the score.
+		DisplayGameResult.m_StarsWon = iStars;
 		int iScore = rigby.GetTotalScore();
 		for (int i = 0; i < DisplayGameResult.m_iScore.Length; i++)
 		{

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// Configures Adobe AppMeasurement on Android through JNI at startup.
@@ -36,10 +35,11 @@ public class OmnitureInit : MonoBehaviour
         string _sdkVersion = ADMS_Measurement.Call<string>("getVersion");
         Debug.Log("Omniture SDK version : " + _sdkVersion);
 
-        // Sent as persistent context data so the app name and SDK version go with every hit.
-        Dictionary<string, object> myContextData = new Dictionary<string, object>();
-        myContextData.Add("appName", APP_NAME);
-        myContextData.Add("sdkVersion", _sdkVersion);
+        // Sent as persistent context data so the app name and SDK version go with every hit. The
+        // bridge hands on Java objects only, so the data goes in a java.util.HashMap.
+        AndroidJavaObject myContextData = new AndroidJavaObject("java.util.HashMap");
+        myContextData.Call<AndroidJavaObject>("put", "appName", APP_NAME);
+        myContextData.Call<AndroidJavaObject>("put", "sdkVersion", _sdkVersion);
 
         ADMS_Measurement.Call("setPersistentContextData", myContextData);
         Debug.Log("Omniture ContextDataSet");

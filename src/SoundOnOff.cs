@@ -21,12 +21,12 @@ public class SoundOnOff : MonoBehaviour
 		onButton  		= transform.FindChild("btn_SoundOn").gameObject;
 
 
-		// Both branches currently do the same thing, so the off button is always hidden whatever
-		// the flag says.
+		// The visible button is the one that switches sound: when sound is on, btn_SoundOff is
+		// shown.
 		if( GetPanels.g_bSoundOn )
 		{
-			offButton.SetActive(false);
-			onButton.SetActive(true);
+			offButton.SetActive(true);
+			onButton.SetActive(false);
 		}
 		else
 		{

@@ -132,7 +132,7 @@ public class UIControllerMenu : MonoBehaviour
     
     /// <summary>
     /// The view is shown only after a successful load, so nothing appears while the page is
-    /// loading.
+    /// loading. A failed load closes the view, so the links can open a page again.
     /// </summary>
     private void OnLoadComplete(UniWebView webView, bool success, string errorMessage) {
 			
@@ -140,7 +140,14 @@ public class UIControllerMenu : MonoBehaviour
 						webView.Show();
 						
 				} else {
+						Destroy(webView);
+
+						webView.OnReceivedMessage -= OnReceivedMessage;
+						webView.OnLoadComplete -= OnLoadComplete;
+						webView.OnWebViewShouldClose -= OnWebViewShouldClose;
 						
+						webview = null;
+						m_bWebViewOpen = false;
 				}
 		}
 		

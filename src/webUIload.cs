@@ -17,8 +17,8 @@ public class webUIload : MonoBehaviour {
 	
 	}
 	/// <summary>
-	/// Loads only while no view is held. The reference is cleared by a "close" message or an
-	/// accepted close request.
+	/// Loads only while no view is held. The reference is cleared by a "close" message, an
+	/// accepted close request or a failed load.
 	/// </summary>
 	public void OpenURLtermsinWebview (string url) {
 		
@@ -54,7 +54,8 @@ public class webUIload : MonoBehaviour {
 			
 			_webView.Hide();
 			
-			Destroy(_webView);
+			// A holder made by OpenURLtermsinWebview goes with its view; the tagged object stays.
+			Destroy(_webView.gameObject.tag == "Webview" ? (Object)_webView : _webView.gameObject);
 			
 			_webView.OnReceivedMessage -= OnReceivedMessage;
 			_webView.OnLoadComplete -= OnLoadComplete;
@@ -82,7 +83,14 @@ public class webUIload : MonoBehaviour {
 			webView.Show();
 			
 		} else {
+			// A failed load closes the view, so a later call can open a page again.
+			Destroy(webView.gameObject.tag == "Webview" ? (Object)webView : webView.gameObject);
 			
+			webView.OnReceivedMessage -= OnReceivedMessage;
+			webView.OnLoadComplete -= OnLoadComplete;
+			webView.OnWebViewShouldClose -= OnWebViewShouldClose;
+			
+			webview = null;
 		}
 	}
 	

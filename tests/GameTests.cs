@@ -206,7 +206,7 @@ public class GameTests
             Assert.Equal(1, PlayerPrefs.GetInt("currentLevel"));
             int stars = PlayerPrefs.GetInt("StarCount0");
             Assert.InRange(stars, 1, 3);
-            Assert.Equal(stars + 1, DisplayGameResult.m_StarsWon);
+            Assert.Equal(stars, DisplayGameResult.m_StarsWon);
             List<int> revealed = new List<int>();
             for (int i = 0; i < 120; i++)
             {
@@ -292,8 +292,12 @@ public class GameTests
             Object.Destroy(Find("Main Camera"));
             s.Do("frames 1");
             GameObject first = CameraController.SharedInstance().CreateGameCamera(Vector3.zero, Vector3.zero);
-            GameObject second = CameraController.SharedInstance().CreateGameCamera(Vector3.zero, Vector3.zero);
+            GameObject second = CameraController.SharedInstance().CreateGameCamera(new Vector3(10, 20, -50), new Vector3(0, 0, 15), 45f, CameraClearFlags.Depth);
             Assert.Equal("GameCamera(Clone)", second.name);
+            Assert.Equal(new Vector3(10, 20, -50), second.transform.position);
+            Assert.Equal(15f, second.transform.eulerAngles.z);
+            Assert.True(second.camera.fieldOfView == 45f && second.camera.nearClipPlane == 0.3f && second.camera.farClipPlane == 1000f);
+            Assert.Equal(CameraClearFlags.Depth, second.camera.clearFlags);
             s.Do("frames 1");
             Assert.True(first == null && second != null);
             Assert.Same(second, CameraController.SharedInstance().GetGameCamera());

@@ -16,6 +16,7 @@ public class MenuTests
             AudioSource music = Find("Audio: Audio/zloop1").GetComponent<AudioSource>();
             Assert.True(music.isPlaying && music.loop && !music.mute);
             Assert.Equal(1, s.Printed("MainActivity.startActivity()"));
+            Assert.Equal(1, s.Printed("ADMS_Measurement#setPersistentContextData(java.util.HashMap)"));
             Material bush = Find("Bushes1").renderer.material;
             float offset = bush.mainTextureOffset.x;
             s.Do("frames 10");
@@ -157,6 +158,10 @@ public class MenuTests
     {
         using (Session s = new Session())
         {
+            UniWebView.Offline = true;
+            try { s.Do("click link_Terms"); }
+            finally { UniWebView.Offline = false; }
+            Assert.Equal(0, s.Printed("[webview] show"));
             s.Do("click link_Terms");
             Assert.Equal(1, s.Printed("[webview] show " + Const.m_stermsofUse));
             s.Do("click link_Privacy");

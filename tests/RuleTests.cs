@@ -103,7 +103,7 @@ public class RuleTests
         {
             s.StartLevel(2);
             EndMile(s, collected, placed, hit);
-            Assert.Equal(stars + 1, DisplayGameResult.m_StarsWon);
+            Assert.Equal(stars, DisplayGameResult.m_StarsWon);
             Assert.Equal(Math.Max(stars, 2), PlayerPrefs.GetInt("StarCount1"));
             int score = CurrentRigby.GetTotalScore();
             Assert.Equal(score, DisplayGameResult.m_iScore[stars - 1]);

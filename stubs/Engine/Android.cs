@@ -1,7 +1,7 @@
 // Stand-in for the engine's Android bridge (AndroidJavaClass, AndroidJavaObject): calls are
-// printed; static fields are read from a table, where android.os.Build.MANUFACTURER has a plain
-// value.
-using System.Collections;
+// printed, and an argument that the bridge can't hand to Java (other than a primitive, a string, a
+// Java object or an array of them) throws, as the engine does; static fields are read from a
+// table, where android.os.Build.MANUFACTURER has a plain value.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -41,14 +41,15 @@ namespace UnityEngine
             List<string> parts = new List<string>();
             foreach (object a in args ?? new object[0])
             {
-                IDictionary dict = a as IDictionary;
-                if (dict == null) { parts.Add(a == null ? "null" : a.ToString()); continue; }
-                List<string> entries = new List<string>();
-                foreach (DictionaryEntry e in dict) entries.Add(e.Key + "=" + e.Value);
-                parts.Add("{" + string.Join(", ", entries) + "}");
+                System.Type type = a == null ? null : a.GetType().IsArray ? a.GetType().GetElementType() : a.GetType();
+                if (type != null && !type.IsPrimitive && type != typeof(string) && !typeof(AndroidJavaObject).IsAssignableFrom(type))
+                    throw new System.Exception("JNI: Unknown argument type '" + type + "'");
+                parts.Add(a == null ? "null" : a.ToString());
             }
             return string.Join(", ", parts);
         }
+
+        public override string ToString() { return m_ClassName; }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

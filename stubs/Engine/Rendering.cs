@@ -69,6 +69,8 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 360f;
+        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
+        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 
         public static Camera main
         {

@@ -1,5 +1,5 @@
-// Stand-in for the UniWebView plug-in: Load prints the page and ends in OnLoadComplete; Show and
-// Hide are printed. The player sends it a page's message by clicking its object with the message
+// Stand-in for the UniWebView plug-in: Load prints the page and ends in OnLoadComplete, which
+// reports a failure while the device is Offline; Show and Hide are printed. The player sends it a page's message by clicking its object with the message
 // (such as "close"), which reaches OnReceivedMessage.
 using UnityEngine;
 
@@ -41,10 +41,13 @@ public class UniWebView : MonoBehaviour
 
     public bool Shown { get; private set; }
 
+    /// <summary>The device has no network: every load fails.</summary>
+    public static bool Offline;
+
     public void Load()
     {
         Engine.Log("[webview] load " + url);
-        if (OnLoadComplete != null) OnLoadComplete(this, true, null);
+        if (OnLoadComplete != null) OnLoadComplete(this, !Offline, Offline ? "no network" : null);
     }
 
     public void Show() { Shown = true; Engine.Log("[webview] show " + url); }

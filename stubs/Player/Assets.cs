@@ -16,7 +16,7 @@ namespace StandIn
 
         static readonly string[] Textures =
         {
-            "/Textures/loadingImage", "/Textures/SeekBarOutline", "/Textures/SeekBarFiller",
+            "Textures/loadingImage", "Textures/SeekBarOutline", "Textures/SeekBarFiller",
             "Textures/ObstaclesWithName/rockParticleType1", "TrashPieces/rockParticleType1",
             "TrashPieces/piececrate", "TrashPieces/piececrate1", "TrashPieces/piececrate2", "TrashPieces/piececrate3", "TrashPieces/piececrate4",
             "TrashPieces/piecepaintcanblue", "TrashPieces/piecepaintcanyellow", "TrashPieces/piecepaintcancover", "TrashPieces/piecepaintcangreen", "TrashPieces/piecepaintcanright",
