@@ -133,7 +133,7 @@ public class BabyDuckPowerUp : MonoBehaviour, EventListener
 		// Dividing speed by the gap makes each step about speed * deltaTime, e.g. gap 50,
 		// deltaTime 0.02: t = 0.016, step 0.8 = 40 * 0.02.
 		transform.parent.position = new Vector3(transform.parent.position.x,Mathf.Lerp(transform.parent.position.y,m_v3ReqdPos.y,Time.deltaTime * (speed/dist)),transform.parent.position.z);
-		transform.parent.position = new Vector3(transform.parent.position.x,Mathf.Clamp(transform.parent.position.y,0,m_v3ReqdPos.y),transform.parent.position.z);
+		transform.parent.position = new Vector3(transform.parent.position.x,Mathf.Clamp(transform.parent.position.y,0,m_v3UpperPosition.y),transform.parent.position.z);
 
 		if(dist < 1.0f)
 		{

@@ -99,7 +99,7 @@ public class GuardianBehaviour : MonoBehaviour, EventListener
 			return m_ptrTriggerObject.transform.GetComponent<Transform>().position;
 		}
 		float xDistance;
-		xDistance = transform.position.x - ((m_v3MuscleManPosition.y - transform.position.y) / Mathf.Tan(FIRE_ANGLE));
+		xDistance = transform.position.x - ((m_v3MuscleManPosition.y - transform.position.y) / Mathf.Tan(FIRE_ANGLE * Mathf.Deg2Rad));
 		// Explosions sit 50 below ground height (y -278); the trigger box is placed 100 to the
 		// left of them.
 		Vector3 v3ExplosionTilePosition = new Vector3(xDistance + 70, m_v3MuscleManPosition.y - 50, EXPLOSION_DEPTH);

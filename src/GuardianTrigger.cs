@@ -27,6 +27,11 @@ public class GuardianTrigger : MonoBehaviour
 					}
 				}
 			}
+			else
+			{
+				// Pipes, golf carts and tunnels are left whole.
+				return;
+			}
 			foreach (Transform child in hit.transform)
 			{		
 				if (child.GetComponent<UISprite>() != null)

@@ -16,9 +16,8 @@ public class KeyboardTrigger : MonoBehaviour
             string target = hit.gameObject.name.ToLower();
             if (!target.Contains("pipe") && !target.Contains("golf") && !target.Contains("tunnel"))
             {
-                // target is lower-cased, so this uppercase "Collider" test never matches and every
-                // hit takes the else branch.
-                if (target.Contains("Collider"))
+                // A hit on the obstacle's "Collider" child animates the obstacle itself.
+                if (target.Contains("collider"))
                 {
                     ptrKeyboardPowerUp.PlayAnimation(this.transform.position, hit.transform.parent.gameObject);
                     // Retagging stops later checks for "obstacle" tags from catching this object

@@ -285,6 +285,8 @@ public class MuscleWomanBehaviour : MonoBehaviour, EventListener
                         EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_DESTROY_SOME_OBSTACLES, null);
                         Destroy(this.gameObject, 1.0f);
                         m_ptrIParticleSystem = null;
+                        // With no particle system left she smashes nothing more on her way out.
+                        collider.enabled = false;
                     }
                 }
                 else

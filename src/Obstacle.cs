@@ -171,9 +171,8 @@ public class Obstacle : MonoBehaviour
 
         if (!m_bPowerUp)
         {
-            // canHeight already has +50 added, so it equals the small jump height only if that
-            // offset is removed; as written this branch is reachable only in that case.
-            if (GameController.g_iCurrentLevel + 1 > 3 && canHeight == m_v3RigbySmallJumpHeight.y && Random.Range(0, 4) == 1)
+            // From level 4 on, one small obstacle in four carries its cans at the tall height.
+            if (GameController.g_iCurrentLevel + 1 > 3 && canHeight == m_v3RigbySmallJumpHeight.y + 50 && Random.Range(0, 4) == 1)
             {
                 canHeight = m_v3RigbyDoubleJumpHeight.y + 50;
                 g_strType = "tall";
@@ -383,12 +382,10 @@ public class Obstacle : MonoBehaviour
     {
         if (m_bEnableMove)
         {
-            // Reset every frame, but divided and scaled per can within the loop, so later cans in
-            // the same frame get a speed derived from earlier ones.
-            float changeMoveSpeed = 500000f;
-
             for (int j = 0; j < m_pszEnergyCan.Length; j++)
             {
+                // Reset for each can, as it is divided and scaled by that can's distance below.
+                float changeMoveSpeed = 500000f;
                 if (m_pszEnergyCan[j] != null)
                 {
                     Vector3 dir = (m_ptrRigby.transform.position - m_pszEnergyCan[j].transform.position).normalized;

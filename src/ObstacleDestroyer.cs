@@ -489,9 +489,8 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 		// at least 7 entries.
 		for( i = 1 , count = 6 ; i <= count ; i++) {
 			GameObject obs = ObstacleSpawner.m_pszISpawnedObstacleList[i].gameObject ;
-			// This compares the object's name with "ToBeDestroyed", not its tag. Obstacles that
-			// were only retagged are not skipped.
-			if( obs.name == "ToBeDestroyed" ) {
+			// Obstacles already smashed or cleared are skipped.
+			if( obs.tag == "ToBeDestroyed" || obs.tag == "DestroyedByPower" ) {
 				continue ;
 			}
 			string objName = ( obs.gameObject.name ).ToLower() ;

@@ -379,9 +379,9 @@ public class ObstacleSpawner: EventListener
             }
             else
             {
-                // Removing during a forward loop shifts the list, so the entry after a removed one
-                // is skipped this frame.
+                // The entry after a removed one moves up to i, so i is read again.
                 m_pszISpawnedObstacleList.Remove(t);
+                i--;
             }
         }
 
@@ -402,6 +402,7 @@ public class ObstacleSpawner: EventListener
             else
             {
                 m_pszISpawnedObstacleList.Remove(t);
+                i--;
             }
         }
     }

@@ -178,15 +178,13 @@ public class ParallaxController : EventListener
 				SetSpeed(m_fMoveSpeed);
 			}
 			
+			SetSpeed();
 		}
 		else
 		{
-			// Pausing sets the layers to zero speed, but the call to SetSpeed() below still
-			// applies m_fMoveSpeed while movement is stopped.
+			// Pausing sets the layers to zero speed; the deceleration waits for the resume.
 			SetSpeed(0);
 		}
-
-		SetSpeed();
 	}
 
 	/// <summary>

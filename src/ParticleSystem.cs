@@ -61,8 +61,6 @@ public class ParticleSystem
 	/// </summary>
 	public ParticleSystem()
 	{
-		// Tunnel gets no entry here, so its arrays stay null and loops that read them would fail
-		// for that type.
 		m_pszIParticleDetails = new ParticleDetails[(int)EParticleType.Count];
 
 		//Rock
@@ -97,6 +95,15 @@ public class ParticleSystem
 		m_pszIParticleDetails[(int)EParticleType.Crate].part[3] 							= Resources.Load("TrashPieces/piececrate3") as Texture2D;
 		m_pszIParticleDetails[(int)EParticleType.Crate].part[4] 							= Resources.Load("TrashPieces/piececrate4") as Texture2D;
 
+		//Tunnel
+		m_pszIParticleDetails[(int)EParticleType.Tunnel].ParticleSize 						= new Vector2[5];
+		m_pszIParticleDetails[(int)EParticleType.Tunnel].part 								= new Texture2D[5];
+		
+		for(int iIndex = 0 ; iIndex < 5 ; ++ iIndex)
+		{
+			m_pszIParticleDetails[(int)EParticleType.Tunnel].ParticleSize[iIndex]			= new Vector2(50, 60) ;
+			m_pszIParticleDetails[(int)EParticleType.Tunnel].part[iIndex] 					= Resources.Load("TrashPieces/rockParticleType1") as Texture2D;
+		}
 	
 
 

@@ -8,8 +8,8 @@ public class PlayHitFx : MonoBehaviour {
 	float		  m_fTimer;
 	int			  m_iCurrentFrame;
 
-	// Use this for initialization
-	void Start () {
+	// Awake runs before the first OnEnable, which comes at the scene's load.
+	void Awake () {
 		m_iCurrentFrame = 1;
 		m_fTimer = 0.0f;
 		m_Sprite = GetComponent<UISprite>();
@@ -17,10 +17,14 @@ public class PlayHitFx : MonoBehaviour {
 	
 	void OnEnable()
 	{
-		Vector3 tempPos = m_ptrRigby.transform.position;
-		// Shown 20 units to the right of m_ptrRigby each time it is enabled.
-		tempPos.x += 20;
-		transform.position = tempPos;
+		// Shown 20 units to the right of m_ptrRigby each time it is enabled. At the scene's load
+		// Rigby has not handed himself over yet.
+		if (m_ptrRigby)
+		{
+			Vector3 tempPos = m_ptrRigby.transform.position;
+			tempPos.x += 20;
+			transform.position = tempPos;
+		}
 		m_iCurrentFrame = 1;
 		m_fTimer = 0.0f;
 		m_Sprite.spriteName = "HitEffect1";

@@ -674,7 +674,7 @@ public class Rigby : MonoBehaviour, EventListener {
 					AudioSource source = SoundManager.SharedInstance.PlayClip("Audio/zhit1");
 					source.mute = !GetPanels.g_bSoundOn;
 					m_iObstacleHitCount++;
-					if(hit.gameObject.name.Contains("tunnel") || hit.gameObject.name.Contains("pipe")) {
+					if(hit.gameObject.name.Contains("tunnel") || hit.gameObject.name.Contains("Pipe")) {
 						m_bConsumeCans = false;
 						m_bBeInDuckState = true;
 						m_bIsInTunnel = true;

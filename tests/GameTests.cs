@@ -16,6 +16,7 @@ public class GameTests
             Assert.True(CameraFade.Alpha > 0.4f);
             s.Do("frames 40");
             Assert.True(Shown("UI") && !Shown("Controller"));
+            Assert.Equal(0, s.Printed("[exception]"));
             Assert.Equal(1, GameController.g_iCurrentLevel);
             Assert.Equal("Mile 2", Find("MileTag(Clone)").transform.Find("milelevel").GetComponent<UILabel>().text);
             Assert.True(Shown("InstructionsDoubleJump") && !Shown("InstructionsJump"));
@@ -127,6 +128,40 @@ public class GameTests
             Assert.True(Obstacle.g_bPowerUpSpawned || colour == "Red");
             if (colour == "Yellow") Assert.Equal(Rigby.EAnimationState.Fly, CurrentRigby.m_eCurState);
             if (colour == "Purple") Assert.Equal(Rigby.EAnimationState.BounceUp, CurrentRigby.m_eCurState);
+        }
+    }
+
+    [Fact]
+    public void PowerUps_TheBabyDuckBobsDownAsSmoothlyAsUp()
+    {
+        using (Session s = new Session())
+        {
+            s.StartLevel(5);
+            s.TakeCans(1, "Yellow");
+            Assert.True(s.RunUntil(() => CurrentRigby.transform.position.y > 399.9f, 700));
+            s.Do("frames 1");
+            Assert.InRange(CurrentRigby.transform.position.y, 399f, 399.9f);
+        }
+    }
+
+    [Fact]
+    public void PowerUps_TheGuardianFiresDownAt51DegreesAndLeavesTunnelsWhole()
+    {
+        using (Session s = new Session())
+        {
+            s.StartLevel(5);
+            s.TakeCans(1, "Brown");
+            s.Do("frames 1");
+            // The explosion lands where a line 51 degrees down from the guardian meets the Muscle
+            // Man's height (y -228), 70 further on; the trigger box is 100 behind it.
+            Assert.True(s.RunUntil(() => Find("ExplosionBox").transform.position.x < 0 && Find("ExplosionBox").transform.position.x > -400, 60));
+            Vector3 guardian = Find("GUARDIAN(Clone)").transform.position, box = Find("ExplosionBox").transform.position;
+            Assert.Equal(51.0, System.Math.Atan2(guardian.y + 228, box.x + 30 - guardian.x) * 180 / System.Math.PI, 0);
+            GameObject rock = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Obstacles/rock"), box + new Vector3(0, 40, 0), Quaternion.identity);
+            GameObject tunnel = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Obstacles/shorttunnel"), box + new Vector3(140, 40, 0), Quaternion.identity);
+            s.Do("frames 2");
+            Assert.True(rock.tag == "DestroyedByPower" && !rock.transform.Find("Sprite").GetComponent<UISprite>().enabled);
+            Assert.True(tunnel.tag == "obstacles" && tunnel.transform.Find("Sprite").GetComponent<UISprite>().enabled);
         }
     }
 

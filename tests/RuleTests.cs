@@ -213,6 +213,10 @@ public class RuleTests
             float[] gaps = { 1100.5f, 1100.5f, 1100.5f, 1400.5f, 1400.5f, 1100.5f, 1100.5f };
             for (int i = 0; i < gaps.Length; i++)
                 Assert.Equal(gaps[i], ObstacleSpawner.m_pszISpawnedObstacleList[i + 1].position.x - ObstacleSpawner.m_pszISpawnedObstacleList[i].position.x, 1);
+            Transform first = ObstacleSpawner.m_pszISpawnedObstacleList[0], second = ObstacleSpawner.m_pszISpawnedObstacleList[1], third = ObstacleSpawner.m_pszISpawnedObstacleList[2];
+            Assert.True(s.RunUntil(() => first == null));
+            s.Do("frames 2");
+            Assert.Equal(gaps[1], third.position.x - second.position.x, 0);
         }
     }
 
