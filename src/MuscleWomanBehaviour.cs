@@ -103,7 +103,7 @@ public class MuscleWomanBehaviour : MonoBehaviour, EventListener
                 }
                 AudioSource ptrSound1 = SoundManager.SharedInstance.PlayClip("Audio/zvending", 0.5f);
                 ptrSound1.mute = !GetPanels.g_bSoundOn;
-                m_ptrIParticleSystem.Init1(ParticleSystem.EParticleType.Vending, hit.transform.position, false);
+                m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.Vending, hit.transform.position, false);
             }
             else if (target.Contains("arcade"))
             {
@@ -116,7 +116,7 @@ public class MuscleWomanBehaviour : MonoBehaviour, EventListener
                         child.GetComponent<UISprite>().enabled = false;
                     }
                 }
-                m_ptrIParticleSystem.Init1(ParticleSystem.EParticleType.Arcade, hit.transform.position, false);
+                m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.Arcade, hit.transform.position, false);
             }
             else if (target.Contains("rock"))
             {
@@ -129,7 +129,7 @@ public class MuscleWomanBehaviour : MonoBehaviour, EventListener
                         child.GetComponent<UISprite>().enabled = false;
                     }
                 }
-                m_ptrIParticleSystem.Init1(ParticleSystem.EParticleType.Rock, hit.transform.position, false);
+                m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.Rock, hit.transform.position, false);
             }
             else if (target.Contains("trash") || target.Contains("dust"))
             {
@@ -142,7 +142,7 @@ public class MuscleWomanBehaviour : MonoBehaviour, EventListener
                         child.GetComponent<UISprite>().enabled = false;
                     }
                 }
-                m_ptrIParticleSystem.Init1(ParticleSystem.EParticleType.TrashCans, hit.transform.position, false);
+                m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.TrashCans, hit.transform.position, false);
             }
             else if (target.Contains("paint") || target.Contains("multiple"))
             {
@@ -155,7 +155,7 @@ public class MuscleWomanBehaviour : MonoBehaviour, EventListener
                         child.GetComponent<UISprite>().enabled = false;
                     }
                 }
-                m_ptrIParticleSystem.Init1(ParticleSystem.EParticleType.PaintCans, hit.transform.position, false);
+                m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.PaintCans, hit.transform.position, false);
             }
             else if (target.Contains("fridge"))
             {
@@ -168,7 +168,7 @@ public class MuscleWomanBehaviour : MonoBehaviour, EventListener
                 }
                 AudioSource ptrSound6 = SoundManager.SharedInstance.PlayClip("Audio/zfridge", 0.5f);
                 ptrSound6.mute = !GetPanels.g_bSoundOn;
-                m_ptrIParticleSystem.Init1(ParticleSystem.EParticleType.Fridge, hit.transform.position, false);
+                m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.Fridge, hit.transform.position, false);
             }
             else if (target.Contains("sofa"))
             {
@@ -181,7 +181,7 @@ public class MuscleWomanBehaviour : MonoBehaviour, EventListener
                 }
                 AudioSource ptrSound7 = SoundManager.SharedInstance.PlayClip("Audio/zsofa", 0.5f);
                 ptrSound7.mute = !GetPanels.g_bSoundOn;
-                m_ptrIParticleSystem.Init1(ParticleSystem.EParticleType.Sofa, hit.transform.position, false);
+                m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.Sofa, hit.transform.position, false);
             }
             else if (target.Contains("propane"))
             {
@@ -194,7 +194,7 @@ public class MuscleWomanBehaviour : MonoBehaviour, EventListener
                         child.GetComponent<UISprite>().enabled = false;
                     }
                 }
-                m_ptrIParticleSystem.Init1(ParticleSystem.EParticleType.Propane, hit.transform.position, false);
+                m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.Propane, hit.transform.position, false);
             }
             else if (target.Contains("crate"))
             {
@@ -207,7 +207,7 @@ public class MuscleWomanBehaviour : MonoBehaviour, EventListener
                         child.GetComponent<UISprite>().enabled = false;
                     }
                 }
-                m_ptrIParticleSystem.Init1(ParticleSystem.EParticleType.Crate, hit.transform.position, false);
+                m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.Crate, hit.transform.position, false);
             }
             else if (target.Contains("tunnel") || target.Contains("pipe"))
             {

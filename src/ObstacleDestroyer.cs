@@ -19,8 +19,8 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 	void Start () {
 		RegisterEvents () ;
 		m_ptrIMuscleMan = GameObject.Find ("CharacterRun(Clone)") ;
-		// This ParticleSystem is the game's own type with Init1 and EParticleType. It is made with
-		// new, not taken from a component.
+		// This ParticleSystem is the game's own type with SpawnParticles and EParticleType. It is
+		// made with new, not taken from a component.
 		m_ptrIParticleSystem = new ParticleSystem();
 	}
 
@@ -125,7 +125,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				// Each clip is muted right after it starts if sound is off, because PlayClip is
 				// called whatever the sound setting is.
 				vendingSource.mute = !( GetPanels.g_bSoundOn ) ;
-				m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Vending , hit.gameObject.transform.position, false ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Vending , hit.gameObject.transform.position, false ) ;
 			}
 			else if( objName.Contains("arcade"))
 			{
@@ -138,7 +138,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				}
 				AudioSource arcadeSource = SoundManager.SharedInstance.PlayClip("Audio/zarcade",0.5f,false);
 				arcadeSource.mute = !( GetPanels.g_bSoundOn ) ;
-				m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Arcade , hit.gameObject.transform.position, false ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Arcade , hit.gameObject.transform.position, false ) ;
 			}
 			else if( objName.Contains("rock") ) 
 			{
@@ -151,7 +151,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				}
 				AudioSource rockSource = SoundManager.SharedInstance.PlayClip("Audio/zrock",0.5f,false);
 				rockSource.mute = !( GetPanels.g_bSoundOn ) ;
-				m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Rock , hit.gameObject.transform.position, false ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Rock , hit.gameObject.transform.position, false ) ;
 			}
 			else if( objName.Contains("trash") || objName.Contains("dust") )
 			{
@@ -164,7 +164,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				}
 				AudioSource trashSource = SoundManager.SharedInstance.PlayClip("Audio/ztrashcans",0.5f,false);
 				trashSource.mute = !( GetPanels.g_bSoundOn ) ;
-				m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.TrashCans , hit.gameObject.transform.position, false ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.TrashCans , hit.gameObject.transform.position, false ) ;
 			}
 			else if ( objName.Contains("paint") ||objName.Contains("multiple")) 
 			{
@@ -177,7 +177,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				}
 				AudioSource paintSource = SoundManager.SharedInstance.PlayClip("Audio/zpaintcans",0.5f,false);
 				paintSource.mute = !( GetPanels.g_bSoundOn ) ;
-				m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.PaintCans , hit.gameObject.transform.position, false ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.PaintCans , hit.gameObject.transform.position, false ) ;
 			}
 			else if ( objName.Contains("fridge")  ) 
 			{
@@ -190,7 +190,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				}
 				AudioSource fridgeSource = SoundManager.SharedInstance.PlayClip("Audio/zfridge",0.5f,false);
 				fridgeSource.mute = !( GetPanels.g_bSoundOn ) ;
-				m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Fridge , hit.gameObject.transform.position, false ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Fridge , hit.gameObject.transform.position, false ) ;
 			}
 			else if ( objName.Contains("sofa")   ) 
 			{
@@ -203,7 +203,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				}
 				AudioSource sofaSource = SoundManager.SharedInstance.PlayClip("Audio/zsofa",0.5f,false);
 				sofaSource.mute = !( GetPanels.g_bSoundOn ) ;
-				m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Sofa , hit.gameObject.transform.position, false ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Sofa , hit.gameObject.transform.position, false ) ;
 			}
 			else if ( objName.Contains("propane") ) 
 			{
@@ -216,7 +216,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				}
 				AudioSource sofaSource = SoundManager.SharedInstance.PlayClip("Audio/zexplosion",0.5f,false);
 				sofaSource.mute = !( GetPanels.g_bSoundOn ) ;
-				m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Propane , hit.gameObject.transform.position, false ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Propane , hit.gameObject.transform.position, false ) ;
 				m_bEnableCameraShake = true ;
 				Invoke ("DisableCameraShake" , 0.5f ) ;
 			}
@@ -231,7 +231,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				}
 				AudioSource crateSource = SoundManager.SharedInstance.PlayClip("Audio/zcrates",0.5f,false);
 				crateSource.mute = !( GetPanels.g_bSoundOn ) ;
-				m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Crate , hit.gameObject.transform.position, false ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Crate , hit.gameObject.transform.position, false ) ;
 			}
 
 			// Retagging takes the obstacle out of the "obstacles" tag, so it is not handled again
@@ -359,7 +359,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 							}
 						}
 					}
-					m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Vending , obs.gameObject.transform.position, false ) ;
+					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Vending , obs.gameObject.transform.position, false ) ;
 				}
 				else if( objName.Contains("arcade"))
 				{
@@ -370,7 +370,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 							}
 						}
 					}
-					m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Arcade , obs.gameObject.transform.position, false ) ;
+					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Arcade , obs.gameObject.transform.position, false ) ;
 				}
 				else if( objName.Contains("rock") ) 
 				{
@@ -381,7 +381,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 							}
 						}
 					}
-					m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Rock , obs.gameObject.transform.position, false ) ;
+					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Rock , obs.gameObject.transform.position, false ) ;
 				}
 				else if( objName.Contains("trash") || objName.Contains("dust") )
 				{
@@ -392,7 +392,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 							}
 						}
 					}
-					m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.TrashCans , obs.gameObject.transform.position, false ) ;
+					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.TrashCans , obs.gameObject.transform.position, false ) ;
 				}
 				else if ( objName.Contains("paint")  || objName.Contains("multiple")) 
 				{
@@ -403,7 +403,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 							}
 						}
 					}
-					m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.PaintCans , obs.gameObject.transform.position, false ) ;
+					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.PaintCans , obs.gameObject.transform.position, false ) ;
 				}
 				else if ( objName.Contains("fridge")  ) 
 				{
@@ -414,7 +414,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 							}
 						}
 					}
-					m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Fridge , obs.gameObject.transform.position, false ) ;
+					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Fridge , obs.gameObject.transform.position, false ) ;
 				}
 				else if ( objName.Contains("sofa")   ) 
 				{
@@ -425,7 +425,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 							}
 						}
 					}
-					m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Sofa , obs.gameObject.transform.position, false ) ;
+					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Sofa , obs.gameObject.transform.position, false ) ;
 				}
 				else if ( objName.Contains("propane") ) 
 				{
@@ -436,7 +436,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 							}
 						}
 					}
-					m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Propane , obs.gameObject.transform.position, false ) ;
+					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Propane , obs.gameObject.transform.position, false ) ;
 				}
 				else if ( objName.Contains("crate")   ) 
 				{
@@ -447,7 +447,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 							}
 						}
 					}
-					m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Crate , obs.gameObject.transform.position, false ) ;
+					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Crate , obs.gameObject.transform.position, false ) ;
 				}
 				else if ( objName.Contains("tunnel") || objName.Contains("pipe") )
 				{
@@ -510,7 +510,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				}
 				// The last argument is true on this power-up path, and false on the contact and
 				// clear-all paths.
-				m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Vending , obs.gameObject.transform.position, true ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Vending , obs.gameObject.transform.position, true ) ;
 			}
 			else if( objName.Contains("arcade"))
 			{
@@ -524,7 +524,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				if( obs.transform.FindChild("Collider") != null ) {
 					Destroy( obs.transform.FindChild("Collider").gameObject ) ;
 				}
-				m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Arcade , obs.gameObject.transform.position, true ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Arcade , obs.gameObject.transform.position, true ) ;
 			}
 			else if( objName.Contains("rock") ) 
 			{
@@ -538,7 +538,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				if( obs.transform.FindChild("Collider") != null ) {
 					Destroy( obs.transform.FindChild("Collider").gameObject ) ;
 				}
-				m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Rock , obs.gameObject.transform.position, true ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Rock , obs.gameObject.transform.position, true ) ;
 			}
 			else if( objName.Contains("trash") || objName.Contains("dust"))
 			{
@@ -552,7 +552,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				if( obs.transform.FindChild("Collider") != null ) {
 					Destroy( obs.transform.FindChild("Collider").gameObject ) ;
 				}
-				m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.TrashCans , obs.gameObject.transform.position, true ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.TrashCans , obs.gameObject.transform.position, true ) ;
 			}
 			else if ( objName.Contains("paint")  || objName.Contains("multiple")) 
 			{
@@ -566,7 +566,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				if( obs.transform.FindChild("Collider") != null ) {
 					Destroy( obs.transform.FindChild("Collider").gameObject ) ;
 				}
-				m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.PaintCans , obs.gameObject.transform.position, true ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.PaintCans , obs.gameObject.transform.position, true ) ;
 			}
 			else if ( objName.Contains("fridge")  ) 
 			{
@@ -580,7 +580,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				if( obs.transform.FindChild("Collider") != null ) {
 					Destroy( obs.transform.FindChild("Collider").gameObject ) ;
 				}
-				m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Fridge , obs.gameObject.transform.position, true ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Fridge , obs.gameObject.transform.position, true ) ;
 			}
 			else if ( objName.Contains("sofa")  ) 
 			{
@@ -594,7 +594,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				if( obs.transform.FindChild("Collider") != null ) {
 					Destroy( obs.transform.FindChild("Collider").gameObject ) ;
 				}
-				m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Sofa , obs.gameObject.transform.position, true ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Sofa , obs.gameObject.transform.position, true ) ;
 			}
 			else if ( objName.Contains("propane") ) 
 			{
@@ -608,7 +608,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				if( obs.transform.FindChild("Collider") != null ) {
 					Destroy( obs.transform.FindChild("Collider").gameObject ) ;
 				}
-				m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Propane , obs.gameObject.transform.position, true ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Propane , obs.gameObject.transform.position, true ) ;
 			}
 			else if ( objName.Contains("crate")   ) 
 			{
@@ -622,7 +622,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				if( obs.transform.FindChild("Collider") != null ) {
 					Destroy( obs.transform.FindChild("Collider").gameObject ) ;
 				}
-				m_ptrIParticleSystem.Init1( ParticleSystem.EParticleType.Crate , obs.gameObject.transform.position, true ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Crate , obs.gameObject.transform.position, true ) ;
 			}
 			else if ( objName.Contains("tunnel") || objName.Contains("pipe") )
 			{

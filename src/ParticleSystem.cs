@@ -209,7 +209,7 @@ public class ParticleSystem
 		m_pszIParticleDetails[(int)EParticleType.Vending].part[2] 							= Resources.Load("TrashPieces/piecevending3") as Texture2D;
 		m_pszIParticleDetails[(int)EParticleType.Vending].part[3] 							= Resources.Load("TrashPieces/piecevending4") as Texture2D;
 		m_pszIParticleDetails[(int)EParticleType.Vending].part[4] 							= Resources.Load("TrashPieces/piecevending5") as Texture2D;
-		// Vending has six pieces, but Init and Init1 only ever read the first five.
+		// Vending has six pieces, but Init and SpawnParticles only ever read the first five.
 		m_pszIParticleDetails[(int)EParticleType.Vending].part[5] 							= Resources.Load("TrashPieces/piecevending5") as Texture2D;
 		
 		//Arcade
@@ -276,7 +276,7 @@ public class ParticleSystem
 	/// Spawns a burst at pos.x and pos.y while keeping the prefab's own z value, so draw depth is
 	/// unchanged.
 	/// </summary>
-	public void Init1(EParticleType tempParticleType, Vector3 pos, bool throwFurther = false)
+	public void SpawnParticles(EParticleType tempParticleType, Vector3 pos, bool throwFurther = false)
 	{
 
 		m_eParticleType	= tempParticleType;

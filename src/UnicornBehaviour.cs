@@ -101,7 +101,7 @@ public class UnicornBehaviour : MonoBehaviour, EventListener {
                 // Mute is set on the returned source after the clip starts, following the global
                 // sound toggle.
                 source.mute = !(GetPanels.g_bSoundOn);
-                m_ptrIParticleSystem.Init1(ParticleSystem.EParticleType.Vending, hit.transform.position);
+                m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.Vending, hit.transform.position);
             } else if (strName.Contains("arcade")) {
                 AudioSource source = SoundManager.SharedInstance.PlayClip("Audio/zarcade", 1.0f);
                 source.mute = !(GetPanels.g_bSoundOn);
@@ -110,7 +110,7 @@ public class UnicornBehaviour : MonoBehaviour, EventListener {
                         t.GetComponent<UISprite>().enabled = false;
 				    }
                 }
-                m_ptrIParticleSystem.Init1(ParticleSystem.EParticleType.Arcade, hit.transform.position);
+                m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.Arcade, hit.transform.position);
             } else if (strName.Contains("rock")) {
                 AudioSource source = SoundManager.SharedInstance.PlayClip("Audio/zrock", 1.0f);
                 source.mute = !(GetPanels.g_bSoundOn);
@@ -120,7 +120,7 @@ public class UnicornBehaviour : MonoBehaviour, EventListener {
                     }
                 }
 
-                m_ptrIParticleSystem.Init1(ParticleSystem.EParticleType.Rock, hit.transform.position);
+                m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.Rock, hit.transform.position);
             } else if (strName.Contains("trash") || strName.Contains("dust")) {
                 AudioSource source = SoundManager.SharedInstance.PlayClip("Audio/ztrashcans", 1.0f);
                 source.mute = !(GetPanels.g_bSoundOn);
@@ -129,7 +129,7 @@ public class UnicornBehaviour : MonoBehaviour, EventListener {
                         t.GetComponent<UISprite>().enabled = false;
                     }
                 }
-                m_ptrIParticleSystem.Init1(ParticleSystem.EParticleType.TrashCans, hit.transform.position);
+                m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.TrashCans, hit.transform.position);
             } else if (strName.Contains("paint") || strName.Contains("multiple")) {
                 AudioSource source = SoundManager.SharedInstance.PlayClip("Audio/zpaintcans", 1.0f);
                 source.mute = !(GetPanels.g_bSoundOn);
@@ -138,7 +138,7 @@ public class UnicornBehaviour : MonoBehaviour, EventListener {
                         t.GetComponent<UISprite>().enabled = false;
                     }
                 }
-                m_ptrIParticleSystem.Init1(ParticleSystem.EParticleType.PaintCans, hit.transform.position);
+                m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.PaintCans, hit.transform.position);
             } else if (strName.Contains("fridge")) {
                 foreach (Transform t in hit.transform) {
                     if (t.GetComponent<UISprite>() != null) {
@@ -147,7 +147,7 @@ public class UnicornBehaviour : MonoBehaviour, EventListener {
                 }
                 AudioSource source = SoundManager.SharedInstance.PlayClip("Audio/zfridge", 1.0f);
                 source.mute = !(GetPanels.g_bSoundOn);
-                m_ptrIParticleSystem.Init1(ParticleSystem.EParticleType.Fridge, hit.transform.position);
+                m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.Fridge, hit.transform.position);
             } else if (strName.Contains("sofa")) {
                 foreach (Transform t in hit.transform) {
                     if (t.GetComponent<UISprite>() != null) {
@@ -156,7 +156,7 @@ public class UnicornBehaviour : MonoBehaviour, EventListener {
                 }
                 AudioSource source = SoundManager.SharedInstance.PlayClip("Audio/zsofa", 1.0f);
                 source.mute = !(GetPanels.g_bSoundOn);
-                m_ptrIParticleSystem.Init1(ParticleSystem.EParticleType.Sofa, hit.transform.position);
+                m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.Sofa, hit.transform.position);
             } else if (strName.Contains("propane")) {
                 AudioSource source = SoundManager.SharedInstance.PlayClip("Audio/zexplosion", 1.0f);
                 source.mute = !(GetPanels.g_bSoundOn);
@@ -165,7 +165,7 @@ public class UnicornBehaviour : MonoBehaviour, EventListener {
                         t.GetComponent<UISprite>().enabled = false;
                     }
                 }
-                m_ptrIParticleSystem.Init1(ParticleSystem.EParticleType.Propane, hit.transform.position);
+                m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.Propane, hit.transform.position);
             } else if (strName.Contains("crate")) {
                 AudioSource source = SoundManager.SharedInstance.PlayClip("Audio/zcrates", 1.0f);
                 source.mute = !(GetPanels.g_bSoundOn);
@@ -174,7 +174,7 @@ public class UnicornBehaviour : MonoBehaviour, EventListener {
                         t.GetComponent<UISprite>().enabled = false;
                     }
                 }
-                m_ptrIParticleSystem.Init1(ParticleSystem.EParticleType.Crate, hit.transform.position);
+                m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.Crate, hit.transform.position);
             } else if (strName.Contains("tunnel") || strName.Contains("pipe")) {
                 foreach (Transform t in hit.transform) {
                     if (t.GetComponent<UISprite>() != null) {
