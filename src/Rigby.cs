@@ -61,7 +61,7 @@ public class Rigby : MonoBehaviour, EventListener {
 	int m_iHitCount;
 	int m_iTotalGreenCanAbsorbed;
 	int m_iObstacleHitCount;
-	int m_bCurLevel;
+	int m_iCurLevel;
 	
 	bool m_bIsDoubleTap;
 	bool m_bConsumeCans = true;
@@ -85,7 +85,7 @@ public class Rigby : MonoBehaviour, EventListener {
 	//components and objects---
 	UILabel m_ptrIScoreCounter;
 	UISprite m_ptrIEnergyFill;
-	BoxCollider tempCollider;
+	BoxCollider m_ptrIBoxCollider;
 	public OTAnimatingSprite m_ptrICharAnimationSprite;
 	public EAnimationState m_eCurState;
 		
@@ -106,8 +106,8 @@ public class Rigby : MonoBehaviour, EventListener {
 		hitFx.GetComponent<PlayHitFx>().m_ptrRigby = gameObject;
 		hitFx.gameObject.SetActive(false);
 		
-		tempCollider = transform.gameObject.GetComponent<BoxCollider>();
-		tempCollider.size = new Vector3(3.18f, 0.66f, 10f);
+		m_ptrIBoxCollider = transform.gameObject.GetComponent<BoxCollider>();
+		m_ptrIBoxCollider.size = new Vector3(3.18f, 0.66f, 10f);
 
 		m_ptrICharAnimationSprite = GetComponent<OTAnimatingSprite>();
 		m_ptrICharAnimationSprite.enabled = true;
@@ -178,8 +178,8 @@ public class Rigby : MonoBehaviour, EventListener {
 				m_ptrICharAnimationSprite.PlayOnce("JumpUp");
 				transform.renderer.enabled = true;
 				m_ptrICharAnimationSprite.Play();
-				tempCollider.center = new Vector3(0, 0.13f, 10);
-				tempCollider.size = new Vector3(0.64f, 0.66f, 10);
+				m_ptrIBoxCollider.center = new Vector3(0, 0.13f, 10);
+				m_ptrIBoxCollider.size = new Vector3(0.64f, 0.66f, 10);
 				m_eCurState = state;
 				m_bBeInDuckState = false;
 				break;
@@ -195,16 +195,16 @@ public class Rigby : MonoBehaviour, EventListener {
 				transform.localScale = new Vector3(120, 120, transform.localScale.z);
 				m_ptrICharAnimationSprite.PlayOnce("JumpDown");
 				transform.renderer.enabled = true;
-				tempCollider.center = new Vector3(0.10f, 0.13f, 10);
-				tempCollider.size = new Vector3(0.50f, 0.50f, 10);
+				m_ptrIBoxCollider.center = new Vector3(0.10f, 0.13f, 10);
+				m_ptrIBoxCollider.size = new Vector3(0.50f, 0.50f, 10);
 				m_eCurState = state;
 				m_bBeInDuckState = false;
 				break;
 				
 			case EAnimationState.Duck :
 				transform.renderer.enabled = false;
-				tempCollider.center = new Vector3(0.00f, 0.13f, 10);
-				tempCollider.size = new Vector3(1f, 0.66f, 10);
+				m_ptrIBoxCollider.center = new Vector3(0.00f, 0.13f, 10);
+				m_ptrIBoxCollider.size = new Vector3(1f, 0.66f, 10);
 				m_eCurState = state;
 				m_bBeInDuckState = true;
 				break;
@@ -212,8 +212,8 @@ public class Rigby : MonoBehaviour, EventListener {
 			case EAnimationState.Ride :				
 				transform.localScale = new Vector3(80, 140, transform.localScale.z);
 				transform.renderer.enabled = false;
-				tempCollider.center = new Vector3(-0.00f, 0.13f, 10);
-				tempCollider.size = new Vector3(1f, 0.66f, 10);
+				m_ptrIBoxCollider.center = new Vector3(-0.00f, 0.13f, 10);
+				m_ptrIBoxCollider.size = new Vector3(1f, 0.66f, 10);
 				m_eCurState = state;
 				m_bBeInDuckState = false;
 				break;
@@ -225,11 +225,11 @@ public class Rigby : MonoBehaviour, EventListener {
 				m_ptrICharAnimationSprite._looping = true;
 				m_v3TargetPosition = m_v3DoubleJumpPos;
 				m_v3StartPosition = m_v3ActualPos;
-				GameObject gameObject = Instantiate(Resources.Load("Prefabs/AnimationObjects/Duck") as GameObject) as GameObject;
-				gameObject.name = "Duck";
-				gameObject.transform.position = transform.position;
-				gameObject.transform.parent = transform;
-				BabyDuckPowerUp babyDuck = gameObject.transform.GetComponent<BabyDuckPowerUp>();
+				GameObject duck = Instantiate(Resources.Load("Prefabs/AnimationObjects/Duck") as GameObject) as GameObject;
+				duck.name = "Duck";
+				duck.transform.position = transform.position;
+				duck.transform.parent = transform;
+				BabyDuckPowerUp babyDuck = duck.transform.GetComponent<BabyDuckPowerUp>();
 				babyDuck.SetStage(BabyDuckPowerUp.EStage.Started);
 				m_ptrMagnetCollider.SetActive(true);
 				m_eCurState = state;
@@ -423,10 +423,10 @@ public class Rigby : MonoBehaviour, EventListener {
 	//it clears obstacles present in front of rigby when power bouncer is going
 	void ClearAreaOfObstacles() {
 		for(int i  = 0 ; i < 1 ; i++) {
-			Transform tranform = ObstacleSpawner.m_pszISpawnedObstacleList[3];
-			if(!tranform.name.ToLower().Contains("golf")) {
-				ObstacleSpawner.m_pszISpawnedObstacleList.Remove(tranform);
-				Destroy(tranform.gameObject);
+			Transform obstacle = ObstacleSpawner.m_pszISpawnedObstacleList[3];
+			if(!obstacle.name.ToLower().Contains("golf")) {
+				ObstacleSpawner.m_pszISpawnedObstacleList.Remove(obstacle);
+				Destroy(obstacle.gameObject);
 				ObstacleSpawner.g_iObstaclePresent--;
 			}
 		}
@@ -700,8 +700,8 @@ public class Rigby : MonoBehaviour, EventListener {
 
 						if (m_iEnergy < 1) {   
 							string fallPrefabPath = "Prefabs/AnimationObjects/RigbyFall";
-							GameObject gameObject = Instantiate (Resources.Load (fallPrefabPath) as GameObject, Vector3.zero, transform.rotation) as GameObject;
-							gameObject.SetActive (true);
+							GameObject rigbyFall = Instantiate (Resources.Load (fallPrefabPath) as GameObject, Vector3.zero, transform.rotation) as GameObject;
+							rigbyFall.SetActive (true);
 							transform.renderer.enabled = false;
 
 							EventHandler.SharedInstance ().TriggerEvent (EventId.EVENT_RIGBY_DIED, null);
@@ -765,7 +765,7 @@ public class Rigby : MonoBehaviour, EventListener {
 	
 	//extra function, has no use at all currently
 	void JumpSpeedSetup() {
-		if(m_bCurLevel == 0) {
+		if(m_iCurLevel == 0) {
 
 		}
 	}
@@ -808,7 +808,7 @@ public class Rigby : MonoBehaviour, EventListener {
 				Hashtable table = data as Hashtable;
 				// The START_GAME payload must be a Hashtable with an int under "LevelSelected";
 				// otherwise the cast or the lookup throws.
-				m_bCurLevel = (int)table["LevelSelected"];
+				m_iCurLevel = (int)table["LevelSelected"];
 				JumpSpeedSetup();
 				m_iObstacleHitCount = 0;
 				Obstacle.g_iTotalGreenCans = 0;
@@ -924,7 +924,7 @@ public class Rigby : MonoBehaviour, EventListener {
 				SetAnimationState(EAnimationState.Ride);
 				
 				Hashtable tbl = data as Hashtable;
-				m_bCurLevel = GameController.g_iCurrentLevel;
+				m_iCurLevel = GameController.g_iCurrentLevel;
 				
 				Obstacle.g_bPowerUpSpawned = false;
 				DisableDoubleJump();
@@ -947,7 +947,7 @@ public class Rigby : MonoBehaviour, EventListener {
 				ResetEnergyAndScore();
 				
 				Hashtable tab = data as Hashtable;
-				m_bCurLevel = GameController.g_iCurrentLevel;
+				m_iCurLevel = GameController.g_iCurrentLevel;
 				JumpSpeedSetup();
 				m_iObstacleHitCount = 0;
 				Obstacle.g_iTotalGreenCans = 0;
