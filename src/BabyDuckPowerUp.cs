@@ -32,10 +32,10 @@ public class BabyDuckPowerUp : MonoBehaviour, EventListener
 		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_POWERUP_SPAWNED, "BabyDuck");
 
 		m_tRigbyTransform = transform.parent;
-		float fHorizontalDisplacement = 50.0f;
+		float fVerticalDisplacement = 50.0f;
 
 		m_v3UpperPosition = new Vector3(m_tRigbyTransform.position.x,400,m_tRigbyTransform.position.z);
-		m_v3LowerPosition = m_v3UpperPosition - new Vector3(0, fHorizontalDisplacement, 0);
+		m_v3LowerPosition = m_v3UpperPosition - new Vector3(0, fVerticalDisplacement, 0);
 
 		m_v3ReqdPos = m_v3UpperPosition;
 
@@ -109,9 +109,9 @@ public class BabyDuckPowerUp : MonoBehaviour, EventListener
 	{
 		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_POWERUP_DESTROYED, null);
 		// Assumes the parent carries a Rigby component.
-		Rigby duckSprite = transform.parent.GetComponent<Rigby>();
+		Rigby rigby = transform.parent.GetComponent<Rigby>();
 
-		duckSprite.DisablePowerUp();
+		rigby.DisablePowerUp();
 		UnRegisterEvents();
 	}
 

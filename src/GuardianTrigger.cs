@@ -11,9 +11,9 @@ public class GuardianTrigger : MonoBehaviour
 
 	void OnTriggerEnter(Collider hit)
 	{
-		string strparent = hit.transform.tag.ToLower();
+		string strTag = hit.transform.tag.ToLower();
 		// Tag is matched case-insensitively, so any tag containing "obstacle" counts.
-		if (strparent.Contains("obstacle")){
+		if (strTag.Contains("obstacle")){
 
 			string str = hit.name.ToLower();
 			if (!str.Contains("pipe") && !str.Contains("golf") && !str.Contains("tunnel"))

@@ -214,8 +214,8 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 						}
 					}
 				}
-				AudioSource sofaSource = SoundManager.SharedInstance.PlayClip("Audio/zexplosion",0.5f,false);
-				sofaSource.mute = !( GetPanels.g_bSoundOn ) ;
+				AudioSource propaneSource = SoundManager.SharedInstance.PlayClip("Audio/zexplosion",0.5f,false);
+				propaneSource.mute = !( GetPanels.g_bSoundOn ) ;
 				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Propane , hit.gameObject.transform.position, false ) ;
 				m_bEnableCameraShake = true ;
 				Invoke ("DisableCameraShake" , 0.5f ) ;

@@ -34,7 +34,7 @@ public class ParticleBehaviour : MonoBehaviour
 	
 	public EParticleType m_eParticleType;
 	
-	float m_iSpeed = 10f;
+	float m_fSpeed = 10f;
 	float m_fMoveSpeed = 775;
 	float m_fMinSpeed;
 	int m_iSpeedDx = 100;
@@ -249,6 +249,6 @@ public class ParticleBehaviour : MonoBehaviour
 			m_fMoveSpeed = m_fMinSpeed;
 		}
 		
-		m_iSpeed = 5 * m_fMoveSpeed;
+		m_fSpeed = 5 * m_fMoveSpeed;
 	}
 }

@@ -199,16 +199,16 @@ public class UIControllerMenu : MonoBehaviour
 				PanelShow(panelMenu, false);
 				// Shows the toggle for the opposite state. While sound is on, btn_SoundOff is
 				// visible so the player can turn it off.
-				Transform temp = panelSettings.transform.FindChild("Anchor - Center");
+				Transform anchor = panelSettings.transform.FindChild("Anchor - Center");
 			if(GetPanels.g_bSoundOn)
 				{
-					temp.FindChild("btn_SoundOff").gameObject.SetActive(true);
-					temp.FindChild("btn_SoundOn").gameObject.SetActive(false);
+					anchor.FindChild("btn_SoundOff").gameObject.SetActive(true);
+					anchor.FindChild("btn_SoundOn").gameObject.SetActive(false);
 				}
 			else
 				{
-					temp.FindChild("btn_SoundOn").gameObject.SetActive(true);
-					temp.FindChild("btn_SoundOff").gameObject.SetActive(false);
+					anchor.FindChild("btn_SoundOn").gameObject.SetActive(true);
+					anchor.FindChild("btn_SoundOff").gameObject.SetActive(false);
 				}
 				
 					CameraFade.StartAlphaFade( Color.white, true, 1f);
