@@ -13,7 +13,7 @@ public class UnicornBehaviour : MonoBehaviour, EventListener {
     //-------------------------------------------------------------------
     public enum EUnicornStages {
         /// <summary>
-        /// Start begins at MovingIn_Stage1. ChangeStage1 then moves it to MovingIn_Stage2 and then
+        /// Start begins at MovingIn_Stage1. AdvanceStage then moves it to MovingIn_Stage2 and then
         /// RunOut; ChangeStage goes straight to RunOut.
         /// </summary>
         None = -1,
@@ -233,12 +233,12 @@ public class UnicornBehaviour : MonoBehaviour, EventListener {
                     transform.position = Vector3.Lerp(transform.position, m_v3MuscleManPosition + new Vector3(700f, -100.0f, 0.0f), 3.0f * Time.deltaTime);
                 }
                 if (!m_bChangeState) {
-                    Invoke("ChangeStage1", 0.7f);
+                    Invoke("AdvanceStage", 0.7f);
                     m_bChangeState = true;
                 }
             break;
         case EUnicornStages.MovingIn_Stage2:
-                // The flag is cleared every frame here, so ChangeStage1 is queued each frame. The
+                // The flag is cleared every frame here, so AdvanceStage is queued each frame. The
                 // first call to fire moves to RunOut; later ones find RunOut and change nothing.
                 m_bChangeState = false;
                 collider.enabled = true;
@@ -251,7 +251,7 @@ public class UnicornBehaviour : MonoBehaviour, EventListener {
                     transform.position = Vector3.Lerp(transform.position, m_v3MuscleManPosition + new Vector3(500f, 0.0f, 0.0f), iVelocity / fDist2 * Time.deltaTime);
                 }
                 if (!m_bChangeState) {
-                    Invoke("ChangeStage1", 6.0f);
+                    Invoke("AdvanceStage", 6.0f);
                     m_bChangeState = true;
                 }
 			break;
@@ -277,7 +277,7 @@ public class UnicornBehaviour : MonoBehaviour, EventListener {
     void ChangeStage() {
         m_eUnicornStages = EUnicornStages.RunOut;
     }
-    void ChangeStage1() {
+    void AdvanceStage() {
         if (m_eUnicornStages == EUnicornStages.MovingIn_Stage1)
             m_eUnicornStages = EUnicornStages.MovingIn_Stage2;
         else if (m_eUnicornStages == EUnicornStages.MovingIn_Stage2)
