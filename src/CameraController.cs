@@ -61,8 +61,6 @@ public class CameraController {
 	{
 		// Searches by tag rather than returning m_gameCamera, and returns null when no object has
 		// the tag.
-		GameObject obj = GameObject.FindWithTag( GAMECAMERA_TAG );
-		
-		return obj;
+		return GameObject.FindWithTag( GAMECAMERA_TAG );
 	}
 }

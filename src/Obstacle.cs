@@ -85,8 +85,6 @@ public class Obstacle : MonoBehaviour
         if (strName.Contains("rock"))
         {
             int random = Random.Range(0, 3);
-            Vector3 scale = transform.localScale;
-            transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z);
             string spriteName = "rock1";
 
             if (random == 0)
@@ -443,7 +441,6 @@ public class Obstacle : MonoBehaviour
     void RotateCanBackgroundImage(GameObject energyCan)
     {
         float rotationSpeed = -100;
-        float z = 0;
 
         // Assumes every can prefab has its background as child 0.
         GameObject energyCanBG = energyCan.transform.GetChild(0).gameObject;

@@ -923,7 +923,6 @@ public class Rigby : MonoBehaviour, EventListener {
 			    GetComponent<OTAnimatingSprite>().Stop();
 				SetAnimationState(EAnimationState.Ride);
 				
-				Hashtable tbl = data as Hashtable;
 				m_iCurLevel = GameController.g_iCurrentLevel;
 				
 				Obstacle.g_bPowerUpSpawned = false;
@@ -946,7 +945,6 @@ public class Rigby : MonoBehaviour, EventListener {
 				m_bBeInDuckState = false;
 				ResetEnergyAndScore();
 				
-				Hashtable tab = data as Hashtable;
 				m_iCurLevel = GameController.g_iCurrentLevel;
 				JumpSpeedSetup();
 				m_iObstacleHitCount = 0;

@@ -138,7 +138,6 @@ public class UIMessage : EventListener {
                     break;
                 case EventId.EVENT_GENERATE_INSTRUCTION:
                     int levelNo1 = (int)data;
-                    levelNo1 = (int)data;
                     ProcessInstruction(levelNo1);
                     break;          
                 case EventId.EVENT_START_GAME:
