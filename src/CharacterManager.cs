@@ -230,7 +230,7 @@ public class CharacterManager : EventListener
     void PlayerMovement()
     {
         if( m_ptrIMuscleMan )
-        m_ptrIMuscleMan.transform.Translate(Vector3.right * Time.deltaTime * m_fMoveSpeed * 1);
+        m_ptrIMuscleMan.transform.Translate(Vector3.right * Time.deltaTime * m_fMoveSpeed);
     }
 
     public void Update()

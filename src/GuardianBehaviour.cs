@@ -96,7 +96,7 @@ public class GuardianBehaviour : MonoBehaviour, EventListener
 		// Once disabled, explosions stay at the trigger box's last position.
 		if (m_bPowerUpDisabled)
 		{
-			return m_ptrTriggerObject.transform.GetComponent<Transform>().position;
+			return m_ptrTriggerObject.transform.position;
 		}
 		float xDistance;
 		xDistance = transform.position.x - ((m_v3MuscleManPosition.y - transform.position.y) / Mathf.Tan(FIRE_ANGLE * Mathf.Deg2Rad));
@@ -115,7 +115,7 @@ public class GuardianBehaviour : MonoBehaviour, EventListener
 	{	
 		if (m_bJumpedDown)
 		{
-			transform.Translate(Vector3.left * Time.deltaTime * Main.g_fMaxMoveSpeed * 1);
+			transform.Translate(Vector3.left * Time.deltaTime * Main.g_fMaxMoveSpeed);
 		}
 		else
 		{
@@ -151,7 +151,7 @@ public class GuardianBehaviour : MonoBehaviour, EventListener
 			m_bExplode = false;
 			// Explosions repeat every 0.3 seconds, and each lasts 1 second.
 			Invoke("EnableExplosion", 0.3f);
-			GameObject o = Instantiate(Resources.Load("Prefabs/AnimationObjects/Explosion") as GameObject) as GameObject;
+			GameObject o = Instantiate(Resources.Load("Prefabs/AnimationObjects/Explosion")) as GameObject;
 			o.transform.parent = m_ptrExplosionParent.transform;
 			o.transform.position = ExplosionPointPosition();
 			Destroy(o, 1);

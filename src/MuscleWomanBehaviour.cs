@@ -323,7 +323,7 @@ public class MuscleWomanBehaviour : MonoBehaviour, EventListener
             m_ptrIRunLadyContainer._framesXY = new Vector2(1, 1);
             // Moves left at the level's top scroll speed so she drifts away with the scenery after
             // landing.
-            transform.Translate(Vector3.left * Time.deltaTime * Main.g_fMaxMoveSpeed * 1.0f);
+            transform.Translate(Vector3.left * Time.deltaTime * Main.g_fMaxMoveSpeed);
             SetState(EAnimationState.Land);
         }
         else

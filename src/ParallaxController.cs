@@ -74,10 +74,10 @@ public class ParallaxController : EventListener
 		// Main.g_fMaxMoveSpeed the factor is 1, giving sky 0.6, city 2.4, trees 4.8 and path 8.96.
 		float speedFactor = envSpeed / Main.g_fMaxMoveSpeed;
 		
-		m_ptrISky.scrollSpeed   = new Vector2( 1 * (float) speedFactor * 0.60f, 0);
-		m_ptrICity.scrollSpeed  = new Vector2( 4 * (float) speedFactor * 0.60f, 0);
-		m_ptrITrees.scrollSpeed = new Vector2( 8 * (float) speedFactor * 0.60f, 0);
-		m_ptrIPath.scrollSpeed  = new Vector2( 16 * (float) speedFactor * 0.56f, 0);
+		m_ptrISky.scrollSpeed   = new Vector2( 1 * speedFactor * 0.60f, 0);
+		m_ptrICity.scrollSpeed  = new Vector2( 4 * speedFactor * 0.60f, 0);
+		m_ptrITrees.scrollSpeed = new Vector2( 8 * speedFactor * 0.60f, 0);
+		m_ptrIPath.scrollSpeed  = new Vector2( 16 * speedFactor * 0.56f, 0);
 	}
 
 	/// <summary>

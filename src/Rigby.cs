@@ -225,7 +225,7 @@ public class Rigby : MonoBehaviour, EventListener {
 				m_ptrICharAnimationSprite._looping = true;
 				m_v3TargetPosition = m_v3DoubleJumpPos;
 				m_v3StartPosition = m_v3ActualPos;
-				GameObject duck = Instantiate(Resources.Load("Prefabs/AnimationObjects/Duck") as GameObject) as GameObject;
+				GameObject duck = Instantiate(Resources.Load("Prefabs/AnimationObjects/Duck")) as GameObject;
 				duck.name = "Duck";
 				duck.transform.position = transform.position;
 				duck.transform.parent = transform;
@@ -363,7 +363,7 @@ public class Rigby : MonoBehaviour, EventListener {
 	//player horizontal movement
 	void PlayerMovement() {
 		if(m_bMovementStopped) {
-			transform.Translate(Vector3.right * Time.deltaTime * m_fMoveSpeed * 1);
+			transform.Translate(Vector3.right * Time.deltaTime * m_fMoveSpeed);
 		}
 	}
 	
@@ -700,7 +700,7 @@ public class Rigby : MonoBehaviour, EventListener {
 
 						if (m_iEnergy < 1) {   
 							string fallPrefabPath = "Prefabs/AnimationObjects/RigbyFall";
-							GameObject rigbyFall = Instantiate (Resources.Load (fallPrefabPath) as GameObject, Vector3.zero, transform.rotation) as GameObject;
+							GameObject rigbyFall = Instantiate (Resources.Load (fallPrefabPath), Vector3.zero, transform.rotation) as GameObject;
 							rigbyFall.SetActive (true);
 							transform.renderer.enabled = false;
 

@@ -28,7 +28,7 @@ public class UIMessage : EventListener {
          RegisterEvents();
     }
     void ProcessScore(int score, Vector3 pos) {
-        GameObject obj = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Miscellaneous/3DScoreFont") as GameObject) as GameObject;
+        GameObject obj = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Miscellaneous/3DScoreFont")) as GameObject;
         // The int overload excludes the maximum, so the popup rises 40 to 149 units above the hit
         // point.
         pos.y += UnityEngine.Random.Range(40, 150);
@@ -37,7 +37,7 @@ public class UIMessage : EventListener {
         obj.GetComponent<ScoreFont>().SetValues(score);
     }
    void ProcessMileTag(int levelNo) {
-        GameObject obj = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Miscellaneous/MileTag") as GameObject) as GameObject;
+        GameObject obj = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Miscellaneous/MileTag")) as GameObject;
         // Appends to the label text already in the prefab. The caller passes level + 1, so level 0
         // shows 1.
         obj.transform.FindChild("milelevel").GetComponent<UILabel>().text += levelNo.ToString();
