@@ -278,7 +278,7 @@ public class ObstacleSpawner: EventListener
 
         if (g_bIsInstructionShowing)
         {
-            SendObstaclesBack(2500);
+            SendObstaclesBack(DEFAULT_DIST);
         }
     }
 
@@ -325,7 +325,7 @@ public class ObstacleSpawner: EventListener
         UnRegisterEvents();
     }
 
-    public void IncreaseObstacleDistance(int increaseDistance = 2500)
+    public void IncreaseObstacleDistance(int increaseDistance = DEFAULT_DIST)
     {
         foreach (Transform t in m_pszISpawnedObstacleList)
         {
