@@ -114,10 +114,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			{
 				// Only child sprites whose names contain "shadow" or "sprite" are hidden. Other
 				// children stay visible.
-				foreach (Transform siblingTransform in hit.gameObject.transform) {
-					if( siblingTransform.GetComponent<UISprite>() != null ) {
-						if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+				foreach (Transform child in hit.gameObject.transform) {
+					if( child.GetComponent<UISprite>() != null ) {
+						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
@@ -129,10 +129,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			}
 			else if( objName.Contains("arcade"))
 			{
-				foreach (Transform siblingTransform in hit.gameObject.transform) {
-					if( siblingTransform.GetComponent<UISprite>() != null ) {
-						if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+				foreach (Transform child in hit.gameObject.transform) {
+					if( child.GetComponent<UISprite>() != null ) {
+						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
@@ -142,10 +142,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			}
 			else if( objName.Contains("rock") ) 
 			{
-				foreach (Transform siblingTransform in hit.gameObject.transform) {
-					if( siblingTransform.GetComponent<UISprite>() != null ) {
-						if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+				foreach (Transform child in hit.gameObject.transform) {
+					if( child.GetComponent<UISprite>() != null ) {
+						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
@@ -155,10 +155,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			}
 			else if( objName.Contains("trash") || objName.Contains("dust") )
 			{
-				foreach (Transform siblingTransform in hit.gameObject.transform) {
-					if( siblingTransform.GetComponent<UISprite>() != null ) {
-						if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+				foreach (Transform child in hit.gameObject.transform) {
+					if( child.GetComponent<UISprite>() != null ) {
+						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
@@ -168,10 +168,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			}
 			else if ( objName.Contains("paint") ||objName.Contains("multiple")) 
 			{
-				foreach (Transform siblingTransform in hit.gameObject.transform) {
-					if( siblingTransform.GetComponent<UISprite>() != null ) {
-						if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+				foreach (Transform child in hit.gameObject.transform) {
+					if( child.GetComponent<UISprite>() != null ) {
+						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
@@ -181,10 +181,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			}
 			else if ( objName.Contains("fridge")  ) 
 			{
-				foreach (Transform siblingTransform in hit.gameObject.transform) {
-					if( siblingTransform.GetComponent<UISprite>() != null ) {
-						if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+				foreach (Transform child in hit.gameObject.transform) {
+					if( child.GetComponent<UISprite>() != null ) {
+						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
@@ -194,10 +194,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			}
 			else if ( objName.Contains("sofa")   ) 
 			{
-				foreach (Transform siblingTransform in hit.gameObject.transform) {
-					if( siblingTransform.GetComponent<UISprite>() != null ) {
-						if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+				foreach (Transform child in hit.gameObject.transform) {
+					if( child.GetComponent<UISprite>() != null ) {
+						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
@@ -207,10 +207,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			}
 			else if ( objName.Contains("propane") ) 
 			{
-				foreach (Transform siblingTransform in hit.gameObject.transform) {
-					if( siblingTransform.GetComponent<UISprite>() != null ) {
-						if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+				foreach (Transform child in hit.gameObject.transform) {
+					if( child.GetComponent<UISprite>() != null ) {
+						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
@@ -222,10 +222,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			}
 			else if ( objName.Contains("crate")   ) 
 			{
-				foreach (Transform siblingTransform in hit.gameObject.transform) {
-					if( siblingTransform.GetComponent<UISprite>() != null ) {
-						if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+				foreach (Transform child in hit.gameObject.transform) {
+					if( child.GetComponent<UISprite>() != null ) {
+						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
@@ -352,10 +352,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			if( obsPos.x < 1500f ) {
 				if( objName.Contains("vending"))
 				{
-					foreach (Transform siblingTransform in obs.gameObject.transform) {
-						if( siblingTransform.GetComponent<UISprite>() != null ) {
-							if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-								siblingTransform.GetComponent<UISprite>().enabled = false ;
+					foreach (Transform child in obs.gameObject.transform) {
+						if( child.GetComponent<UISprite>() != null ) {
+							if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+								child.GetComponent<UISprite>().enabled = false ;
 							}
 						}
 					}
@@ -363,10 +363,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				}
 				else if( objName.Contains("arcade"))
 				{
-					foreach (Transform siblingTransform in obs.gameObject.transform) {
-						if( siblingTransform.GetComponent<UISprite>() != null ) {
-							if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-								siblingTransform.GetComponent<UISprite>().enabled = false ;
+					foreach (Transform child in obs.gameObject.transform) {
+						if( child.GetComponent<UISprite>() != null ) {
+							if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+								child.GetComponent<UISprite>().enabled = false ;
 							}
 						}
 					}
@@ -374,10 +374,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				}
 				else if( objName.Contains("rock") ) 
 				{
-					foreach (Transform siblingTransform in obs.gameObject.transform) {
-						if( siblingTransform.GetComponent<UISprite>() != null ) {
-							if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-								siblingTransform.GetComponent<UISprite>().enabled = false ;
+					foreach (Transform child in obs.gameObject.transform) {
+						if( child.GetComponent<UISprite>() != null ) {
+							if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+								child.GetComponent<UISprite>().enabled = false ;
 							}
 						}
 					}
@@ -385,10 +385,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				}
 				else if( objName.Contains("trash") || objName.Contains("dust") )
 				{
-					foreach (Transform siblingTransform in obs.gameObject.transform) {
-						if( siblingTransform.GetComponent<UISprite>() != null ) {
-							if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-								siblingTransform.GetComponent<UISprite>().enabled = false ;
+					foreach (Transform child in obs.gameObject.transform) {
+						if( child.GetComponent<UISprite>() != null ) {
+							if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+								child.GetComponent<UISprite>().enabled = false ;
 							}
 						}
 					}
@@ -396,10 +396,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				}
 				else if ( objName.Contains("paint")  || objName.Contains("multiple")) 
 				{
-					foreach (Transform siblingTransform in obs.gameObject.transform) {
-						if( siblingTransform.GetComponent<UISprite>() != null ) {
-							if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-								siblingTransform.GetComponent<UISprite>().enabled = false ;
+					foreach (Transform child in obs.gameObject.transform) {
+						if( child.GetComponent<UISprite>() != null ) {
+							if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+								child.GetComponent<UISprite>().enabled = false ;
 							}
 						}
 					}
@@ -407,10 +407,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				}
 				else if ( objName.Contains("fridge")  ) 
 				{
-					foreach (Transform siblingTransform in obs.gameObject.transform) {
-						if( siblingTransform.GetComponent<UISprite>() != null ) {
-							if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-								siblingTransform.GetComponent<UISprite>().enabled = false ;
+					foreach (Transform child in obs.gameObject.transform) {
+						if( child.GetComponent<UISprite>() != null ) {
+							if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+								child.GetComponent<UISprite>().enabled = false ;
 							}
 						}
 					}
@@ -418,10 +418,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				}
 				else if ( objName.Contains("sofa")   ) 
 				{
-					foreach (Transform siblingTransform in obs.gameObject.transform) {
-						if( siblingTransform.GetComponent<UISprite>() != null ) {
-							if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-								siblingTransform.GetComponent<UISprite>().enabled = false ;
+					foreach (Transform child in obs.gameObject.transform) {
+						if( child.GetComponent<UISprite>() != null ) {
+							if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+								child.GetComponent<UISprite>().enabled = false ;
 							}
 						}
 					}
@@ -429,10 +429,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				}
 				else if ( objName.Contains("propane") ) 
 				{
-					foreach (Transform siblingTransform in obs.gameObject.transform) {
-						if( siblingTransform.GetComponent<UISprite>() != null ) {
-							if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-								siblingTransform.GetComponent<UISprite>().enabled = false ;
+					foreach (Transform child in obs.gameObject.transform) {
+						if( child.GetComponent<UISprite>() != null ) {
+							if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+								child.GetComponent<UISprite>().enabled = false ;
 							}
 						}
 					}
@@ -440,10 +440,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				}
 				else if ( objName.Contains("crate")   ) 
 				{
-					foreach (Transform siblingTransform in obs.gameObject.transform) {
-						if( siblingTransform.GetComponent<UISprite>() != null ) {
-							if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-								siblingTransform.GetComponent<UISprite>().enabled = false ;
+					foreach (Transform child in obs.gameObject.transform) {
+						if( child.GetComponent<UISprite>() != null ) {
+							if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+								child.GetComponent<UISprite>().enabled = false ;
 							}
 						}
 					}
@@ -451,12 +451,12 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				}
 				else if ( objName.Contains("tunnel") || objName.Contains("pipe") )
 				{
-					foreach (Transform siblingTransform in obs.gameObject.transform) {
-						if( siblingTransform.GetComponent<UISprite>() != null ) {
+					foreach (Transform child in obs.gameObject.transform) {
+						if( child.GetComponent<UISprite>() != null ) {
 							// For tunnels and pipes, sprites named "enterance" are also hidden.
 							// The spelling must match the child names exactly.
-							if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") || ((siblingTransform.name).ToLower()).Contains("enterance") ) {
-								siblingTransform.GetComponent<UISprite>().enabled = false ;
+							if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") || ((child.name).ToLower()).Contains("enterance") ) {
+								child.GetComponent<UISprite>().enabled = false ;
 							}
 						}
 					}
@@ -466,11 +466,11 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			} else {
 				if ( objName.Contains("tunnel") || objName.Contains("pipe") )
 				{
-					foreach (Transform siblingTransform in obs.gameObject.transform) {
-						if( siblingTransform.GetComponent<UISprite>() != null ) {
+					foreach (Transform child in obs.gameObject.transform) {
+						if( child.GetComponent<UISprite>() != null ) {
 							// Beyond the x threshold, every UISprite child of a tunnel or pipe is
 							// hidden, with no name filter.
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
@@ -496,10 +496,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			string objName = ( obs.gameObject.name ).ToLower() ;
 			if( objName.Contains("vending"))
 			{
-				foreach (Transform siblingTransform in obs.gameObject.transform) {
-					if( siblingTransform.GetComponent<UISprite>() != null ) {
-						if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+				foreach (Transform child in obs.gameObject.transform) {
+					if( child.GetComponent<UISprite>() != null ) {
+						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
@@ -514,10 +514,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			}
 			else if( objName.Contains("arcade"))
 			{
-				foreach (Transform siblingTransform in obs.gameObject.transform) {
-					if( siblingTransform.GetComponent<UISprite>() != null ) {
-						if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+				foreach (Transform child in obs.gameObject.transform) {
+					if( child.GetComponent<UISprite>() != null ) {
+						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
@@ -528,10 +528,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			}
 			else if( objName.Contains("rock") ) 
 			{
-				foreach (Transform siblingTransform in obs.gameObject.transform) {
-					if( siblingTransform.GetComponent<UISprite>() != null ) {
-						if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+				foreach (Transform child in obs.gameObject.transform) {
+					if( child.GetComponent<UISprite>() != null ) {
+						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
@@ -542,10 +542,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			}
 			else if( objName.Contains("trash") || objName.Contains("dust"))
 			{
-				foreach (Transform siblingTransform in obs.gameObject.transform) {
-					if( siblingTransform.GetComponent<UISprite>() != null ) {
-						if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+				foreach (Transform child in obs.gameObject.transform) {
+					if( child.GetComponent<UISprite>() != null ) {
+						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
@@ -556,10 +556,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			}
 			else if ( objName.Contains("paint")  || objName.Contains("multiple")) 
 			{
-				foreach (Transform siblingTransform in obs.gameObject.transform) {
-					if( siblingTransform.GetComponent<UISprite>() != null ) {
-						if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+				foreach (Transform child in obs.gameObject.transform) {
+					if( child.GetComponent<UISprite>() != null ) {
+						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
@@ -570,10 +570,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			}
 			else if ( objName.Contains("fridge")  ) 
 			{
-				foreach (Transform siblingTransform in obs.gameObject.transform) {
-					if( siblingTransform.GetComponent<UISprite>() != null ) {
-						if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+				foreach (Transform child in obs.gameObject.transform) {
+					if( child.GetComponent<UISprite>() != null ) {
+						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
@@ -584,10 +584,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			}
 			else if ( objName.Contains("sofa")  ) 
 			{
-				foreach (Transform siblingTransform in obs.gameObject.transform) {
-					if( siblingTransform.GetComponent<UISprite>() != null ) {
-						if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+				foreach (Transform child in obs.gameObject.transform) {
+					if( child.GetComponent<UISprite>() != null ) {
+						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
@@ -598,10 +598,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			}
 			else if ( objName.Contains("propane") ) 
 			{
-				foreach (Transform siblingTransform in obs.gameObject.transform) {
-					if( siblingTransform.GetComponent<UISprite>() != null ) {
-						if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+				foreach (Transform child in obs.gameObject.transform) {
+					if( child.GetComponent<UISprite>() != null ) {
+						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
@@ -612,10 +612,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			}
 			else if ( objName.Contains("crate")   ) 
 			{
-				foreach (Transform siblingTransform in obs.gameObject.transform) {
-					if( siblingTransform.GetComponent<UISprite>() != null ) {
-						if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") ) {
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+				foreach (Transform child in obs.gameObject.transform) {
+					if( child.GetComponent<UISprite>() != null ) {
+						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
@@ -626,10 +626,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			}
 			else if ( objName.Contains("tunnel") || objName.Contains("pipe") )
 			{
-				foreach (Transform siblingTransform in obs.gameObject.transform) {
-					if( siblingTransform.GetComponent<UISprite>() != null ) {
-						if( ((siblingTransform.name).ToLower()).Contains("shadow") || ((siblingTransform.name).ToLower()).Contains("sprite") || ((siblingTransform.name).ToLower()).Contains("enterance") ) {
-							siblingTransform.GetComponent<UISprite>().enabled = false ;
+				foreach (Transform child in obs.gameObject.transform) {
+					if( child.GetComponent<UISprite>() != null ) {
+						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") || ((child.name).ToLower()).Contains("enterance") ) {
+							child.GetComponent<UISprite>().enabled = false ;
 						}
 					}
 				}
