@@ -33,9 +33,9 @@ public class AnalyticsInit : MonoBehaviour {
 	/// </summary>
 	public static bool isKindle()
 	{
-		AndroidJavaClass m_ManagerClass;
-		m_ManagerClass = new AndroidJavaClass("android.os.Build");
-		string value =m_ManagerClass.GetStatic<string>("MANUFACTURER");
+		AndroidJavaClass buildClass;
+		buildClass = new AndroidJavaClass("android.os.Build");
+		string value =buildClass.GetStatic<string>("MANUFACTURER");
 		if(value.Equals("Amazon"))
 		{
 			return true;

@@ -44,8 +44,8 @@ public class EnableDisable : MonoBehaviour , EventListener {
      // Each time the panel is shown, the blink count restarts and the sound plays, muted when
      // sound is off.
      m_iObjectDisableCounter = EnableDisable.MAX_PANEL_BLINKS;
-	 AudioSource clip = SoundManager.SharedInstance.PlayClip("Audio/zbegin2",1.0f,false); 
-     clip.mute = !GetPanels.g_bSoundOn;
+	 AudioSource source = SoundManager.SharedInstance.PlayClip("Audio/zbegin2",1.0f,false); 
+     source.mute = !GetPanels.g_bSoundOn;
 	}
    
    void Update () 

@@ -55,11 +55,11 @@ public class Main : MonoBehaviour , EventListener
         RegisterEvents();
     }
 
-    void OnApplicationFocus(bool pause)
+    void OnApplicationFocus(bool focus)
     {
-        // Regaining focus while in the game scene opens the pause panel; requires a GetPanels
+        // Losing focus while in the game scene opens the pause panel; requires a GetPanels
         // object in that scene.
-        if (!pause && Main.m_ptrISceneController.m_currentSceneID == SceneID.SCENE_GAME)
+        if (!focus && Main.m_ptrISceneController.m_currentSceneID == SceneID.SCENE_GAME)
         {
             FindObjectOfType<GetPanels>().OnClickPause();
         }

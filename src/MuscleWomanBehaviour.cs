@@ -101,14 +101,14 @@ public class MuscleWomanBehaviour : MonoBehaviour, EventListener
                         child.GetComponent<UISprite>().enabled = false;
                     }
                 }
-                AudioSource ptrSound1 = SoundManager.SharedInstance.PlayClip("Audio/zvending", 0.5f);
-                ptrSound1.mute = !GetPanels.g_bSoundOn;
+                AudioSource ptrSound = SoundManager.SharedInstance.PlayClip("Audio/zvending", 0.5f);
+                ptrSound.mute = !GetPanels.g_bSoundOn;
                 m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.Vending, hit.transform.position, false);
             }
             else if (target.Contains("arcade"))
             {
-                AudioSource ptrSound2 = SoundManager.SharedInstance.PlayClip("Audio/zarcade", 0.5f);
-                ptrSound2.mute = !GetPanels.g_bSoundOn;
+                AudioSource ptrSound = SoundManager.SharedInstance.PlayClip("Audio/zarcade", 0.5f);
+                ptrSound.mute = !GetPanels.g_bSoundOn;
                 foreach (Transform child in hit.transform)
                 {
                     if (child.GetComponent<UISprite>() != null)
@@ -120,8 +120,8 @@ public class MuscleWomanBehaviour : MonoBehaviour, EventListener
             }
             else if (target.Contains("rock"))
             {
-                AudioSource ptrSound3 = SoundManager.SharedInstance.PlayClip("Audio/zrock", 0.5f);
-                ptrSound3.mute = !GetPanels.g_bSoundOn;
+                AudioSource ptrSound = SoundManager.SharedInstance.PlayClip("Audio/zrock", 0.5f);
+                ptrSound.mute = !GetPanels.g_bSoundOn;
                 foreach (Transform child in hit.transform)
                 {
                     if (child.GetComponent<UISprite>() != null)
@@ -133,8 +133,8 @@ public class MuscleWomanBehaviour : MonoBehaviour, EventListener
             }
             else if (target.Contains("trash") || target.Contains("dust"))
             {
-                AudioSource ptrSound4 = SoundManager.SharedInstance.PlayClip("Audio/ztrashcans", 0.5f);
-                ptrSound4.mute = !GetPanels.g_bSoundOn;
+                AudioSource ptrSound = SoundManager.SharedInstance.PlayClip("Audio/ztrashcans", 0.5f);
+                ptrSound.mute = !GetPanels.g_bSoundOn;
                 foreach (Transform child in hit.transform)
                 {
                     if (child.GetComponent<UISprite>() != null)
@@ -146,8 +146,8 @@ public class MuscleWomanBehaviour : MonoBehaviour, EventListener
             }
             else if (target.Contains("paint") || target.Contains("multiple"))
             {
-                AudioSource ptrSound5 = SoundManager.SharedInstance.PlayClip("Audio/zpaintcans", 0.5f);
-                ptrSound5.mute = !GetPanels.g_bSoundOn;
+                AudioSource ptrSound = SoundManager.SharedInstance.PlayClip("Audio/zpaintcans", 0.5f);
+                ptrSound.mute = !GetPanels.g_bSoundOn;
                 foreach (Transform child in hit.transform)
                 {
                     if (child.GetComponent<UISprite>() != null)
@@ -166,8 +166,8 @@ public class MuscleWomanBehaviour : MonoBehaviour, EventListener
                         child.GetComponent<UISprite>().enabled = false;
                     }
                 }
-                AudioSource ptrSound6 = SoundManager.SharedInstance.PlayClip("Audio/zfridge", 0.5f);
-                ptrSound6.mute = !GetPanels.g_bSoundOn;
+                AudioSource ptrSound = SoundManager.SharedInstance.PlayClip("Audio/zfridge", 0.5f);
+                ptrSound.mute = !GetPanels.g_bSoundOn;
                 m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.Fridge, hit.transform.position, false);
             }
             else if (target.Contains("sofa"))
@@ -179,14 +179,14 @@ public class MuscleWomanBehaviour : MonoBehaviour, EventListener
                         child.GetComponent<UISprite>().enabled = false;
                     }
                 }
-                AudioSource ptrSound7 = SoundManager.SharedInstance.PlayClip("Audio/zsofa", 0.5f);
-                ptrSound7.mute = !GetPanels.g_bSoundOn;
+                AudioSource ptrSound = SoundManager.SharedInstance.PlayClip("Audio/zsofa", 0.5f);
+                ptrSound.mute = !GetPanels.g_bSoundOn;
                 m_ptrIParticleSystem.SpawnParticles(ParticleSystem.EParticleType.Sofa, hit.transform.position, false);
             }
             else if (target.Contains("propane"))
             {
-                AudioSource ptrSound8 = SoundManager.SharedInstance.PlayClip("Audio/zexplosion", 0.5f);
-                ptrSound8.mute = !GetPanels.g_bSoundOn;
+                AudioSource ptrSound = SoundManager.SharedInstance.PlayClip("Audio/zexplosion", 0.5f);
+                ptrSound.mute = !GetPanels.g_bSoundOn;
                 foreach (Transform child in hit.transform)
                 {
                     if (child.GetComponent<UISprite>() != null)
@@ -198,8 +198,8 @@ public class MuscleWomanBehaviour : MonoBehaviour, EventListener
             }
             else if (target.Contains("crate"))
             {
-                AudioSource ptrSound9 = SoundManager.SharedInstance.PlayClip("Audio/zcrates", 0.5f);
-                ptrSound9.mute = !GetPanels.g_bSoundOn;
+                AudioSource ptrSound = SoundManager.SharedInstance.PlayClip("Audio/zcrates", 0.5f);
+                ptrSound.mute = !GetPanels.g_bSoundOn;
                 foreach (Transform child in hit.transform)
                 {
                     if (child.GetComponent<UISprite>() != null)

@@ -705,8 +705,8 @@ public class Rigby : MonoBehaviour, EventListener {
 							transform.renderer.enabled = false;
 
 							EventHandler.SharedInstance ().TriggerEvent (EventId.EVENT_RIGBY_DIED, null);
-							AudioSource source1 = SoundManager.SharedInstance.PlayClip("Audio/zfall");
-							source1.mute = !GetPanels.g_bSoundOn;
+							AudioSource fallSource = SoundManager.SharedInstance.PlayClip("Audio/zfall");
+							fallSource.mute = !GetPanels.g_bSoundOn;
 						}
 					}
 				}

@@ -294,18 +294,18 @@ public class UIControllerMenu : MonoBehaviour
 							
 						string sLevelName = "tex_Level"+i;
 					
-						GameObject levelTemp = panelLevelsUnlock.transform.FindChild(sLevelName).gameObject;
+						GameObject objLevelUnlock = panelLevelsUnlock.transform.FindChild(sLevelName).gameObject;
 						//Starcount
-						GameObject starTemp = levelTemp.transform.FindChild("stars").gameObject;
-						starTemp.SetActive(true);
+						GameObject objStarsParent = objLevelUnlock.transform.FindChild("stars").gameObject;
+						objStarsParent.SetActive(true);
                         // All star groups are hidden first, so a count of 0, or anything outside 1
                         // to 3, shows no stars.
-                        foreach(Transform childTarget in starTemp.transform)
+                        foreach(Transform childTarget in objStarsParent.transform)
 						         childTarget.gameObject.SetActiveRecursively(false);	
 						// Star keys are zero-based, so tile tex_Level1 reads StarCount0.
 						int count = PlayerPrefs.GetInt("StarCount"+(i-1));
 						if(count!=0)
-						foreach(Transform childTarget in starTemp.transform)
+						foreach(Transform childTarget in objStarsParent.transform)
 						{
 							// Children are told apart by name substring ("one", "two", "three"),
 							// so renaming them breaks the match.
@@ -313,8 +313,8 @@ public class UIControllerMenu : MonoBehaviour
 								if(count == 1)
 								{
 									childTarget.gameObject.SetActiveRecursively(true);
-									starTemp.transform.FindChild("starstwo").gameObject.SetActive(false);
-									starTemp.transform.FindChild("starsthree").gameObject.SetActive(false);
+									objStarsParent.transform.FindChild("starstwo").gameObject.SetActive(false);
+									objStarsParent.transform.FindChild("starsthree").gameObject.SetActive(false);
 								}
 							}
 								
@@ -322,26 +322,26 @@ public class UIControllerMenu : MonoBehaviour
 								if(count == 2)
 								{
 									childTarget.gameObject.SetActiveRecursively(true);
-									starTemp.transform.FindChild("starsone").gameObject.SetActive(false);
-									starTemp.transform.FindChild("starsthree").gameObject.SetActive(false);
+									objStarsParent.transform.FindChild("starsone").gameObject.SetActive(false);
+									objStarsParent.transform.FindChild("starsthree").gameObject.SetActive(false);
 								}
 							}
 								
 							else if(childTarget.gameObject.name.Contains("three")){
 								if(count == 3){
 									childTarget.gameObject.SetActiveRecursively(true);
-									starTemp.transform.FindChild("starstwo").gameObject.SetActive(false);
-									starTemp.transform.FindChild("starsone").gameObject.SetActive(false);
+									objStarsParent.transform.FindChild("starstwo").gameObject.SetActive(false);
+									objStarsParent.transform.FindChild("starsone").gameObject.SetActive(false);
 								}
 							}
 						}
 				
 							//Disable - background
-							levelTemp.transform.FindChild("tex_Background").gameObject.SetActive(false);
+							objLevelUnlock.transform.FindChild("tex_Background").gameObject.SetActive(false);
 							//Enable - levelnumber	
-							levelTemp.transform.FindChild("levelNumber").gameObject.SetActive(true);
+							objLevelUnlock.transform.FindChild("levelNumber").gameObject.SetActive(true);
 							//Enable - lock	
-							levelTemp.transform.FindChild("tex_unLock").gameObject.SetActive(true);
+							objLevelUnlock.transform.FindChild("tex_unLock").gameObject.SetActive(true);
 					}
 				}
 					CameraFade.StartAlphaFade( Color.white, true, 1f);

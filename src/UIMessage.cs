@@ -137,8 +137,8 @@ public class UIMessage : EventListener {
                     ProcessInstruction(levelNo);
                     break;
                 case EventId.EVENT_GENERATE_INSTRUCTION:
-                    int levelNo1 = (int)data;
-                    ProcessInstruction(levelNo1);
+                    int levelNoInstruction = (int)data;
+                    ProcessInstruction(levelNoInstruction);
                     break;          
                 case EventId.EVENT_START_GAME:
                 case EventId.EVENT_REPLAY_LEVEL:
