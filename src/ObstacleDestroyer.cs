@@ -344,7 +344,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 		GameObject[] obstacles = GameObject.FindGameObjectsWithTag ("obstacles");  
 
 		foreach ( GameObject obs in obstacles ) {
-			string objName = ( obs.gameObject.name ).ToLower() ;
+			string objName = ( obs.name ).ToLower() ;
 			Vector3 obsPos = obs.transform.position ;
 			// Obstacles with x below 1500 get the smash effects without sound. Obstacles at or
 			// beyond that point only have their tunnel or pipe sprites hidden. Both groups are
@@ -352,106 +352,106 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			if( obsPos.x < 1500f ) {
 				if( objName.Contains("vending"))
 				{
-					foreach (Transform child in obs.gameObject.transform) {
+					foreach (Transform child in obs.transform) {
 						if( child.GetComponent<UISprite>() != null ) {
 							if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
 								child.GetComponent<UISprite>().enabled = false ;
 							}
 						}
 					}
-					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Vending , obs.gameObject.transform.position, false ) ;
+					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Vending , obs.transform.position, false ) ;
 				}
 				else if( objName.Contains("arcade"))
 				{
-					foreach (Transform child in obs.gameObject.transform) {
+					foreach (Transform child in obs.transform) {
 						if( child.GetComponent<UISprite>() != null ) {
 							if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
 								child.GetComponent<UISprite>().enabled = false ;
 							}
 						}
 					}
-					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Arcade , obs.gameObject.transform.position, false ) ;
+					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Arcade , obs.transform.position, false ) ;
 				}
 				else if( objName.Contains("rock") ) 
 				{
-					foreach (Transform child in obs.gameObject.transform) {
+					foreach (Transform child in obs.transform) {
 						if( child.GetComponent<UISprite>() != null ) {
 							if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
 								child.GetComponent<UISprite>().enabled = false ;
 							}
 						}
 					}
-					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Rock , obs.gameObject.transform.position, false ) ;
+					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Rock , obs.transform.position, false ) ;
 				}
 				else if( objName.Contains("trash") || objName.Contains("dust") )
 				{
-					foreach (Transform child in obs.gameObject.transform) {
+					foreach (Transform child in obs.transform) {
 						if( child.GetComponent<UISprite>() != null ) {
 							if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
 								child.GetComponent<UISprite>().enabled = false ;
 							}
 						}
 					}
-					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.TrashCans , obs.gameObject.transform.position, false ) ;
+					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.TrashCans , obs.transform.position, false ) ;
 				}
 				else if ( objName.Contains("paint")  || objName.Contains("multiple")) 
 				{
-					foreach (Transform child in obs.gameObject.transform) {
+					foreach (Transform child in obs.transform) {
 						if( child.GetComponent<UISprite>() != null ) {
 							if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
 								child.GetComponent<UISprite>().enabled = false ;
 							}
 						}
 					}
-					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.PaintCans , obs.gameObject.transform.position, false ) ;
+					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.PaintCans , obs.transform.position, false ) ;
 				}
 				else if ( objName.Contains("fridge")  ) 
 				{
-					foreach (Transform child in obs.gameObject.transform) {
+					foreach (Transform child in obs.transform) {
 						if( child.GetComponent<UISprite>() != null ) {
 							if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
 								child.GetComponent<UISprite>().enabled = false ;
 							}
 						}
 					}
-					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Fridge , obs.gameObject.transform.position, false ) ;
+					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Fridge , obs.transform.position, false ) ;
 				}
 				else if ( objName.Contains("sofa")   ) 
 				{
-					foreach (Transform child in obs.gameObject.transform) {
+					foreach (Transform child in obs.transform) {
 						if( child.GetComponent<UISprite>() != null ) {
 							if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
 								child.GetComponent<UISprite>().enabled = false ;
 							}
 						}
 					}
-					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Sofa , obs.gameObject.transform.position, false ) ;
+					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Sofa , obs.transform.position, false ) ;
 				}
 				else if ( objName.Contains("propane") ) 
 				{
-					foreach (Transform child in obs.gameObject.transform) {
+					foreach (Transform child in obs.transform) {
 						if( child.GetComponent<UISprite>() != null ) {
 							if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
 								child.GetComponent<UISprite>().enabled = false ;
 							}
 						}
 					}
-					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Propane , obs.gameObject.transform.position, false ) ;
+					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Propane , obs.transform.position, false ) ;
 				}
 				else if ( objName.Contains("crate")   ) 
 				{
-					foreach (Transform child in obs.gameObject.transform) {
+					foreach (Transform child in obs.transform) {
 						if( child.GetComponent<UISprite>() != null ) {
 							if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
 								child.GetComponent<UISprite>().enabled = false ;
 							}
 						}
 					}
-					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Crate , obs.gameObject.transform.position, false ) ;
+					m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Crate , obs.transform.position, false ) ;
 				}
 				else if ( objName.Contains("tunnel") || objName.Contains("pipe") )
 				{
-					foreach (Transform child in obs.gameObject.transform) {
+					foreach (Transform child in obs.transform) {
 						if( child.GetComponent<UISprite>() != null ) {
 							// For tunnels and pipes, sprites named "enterance" are also hidden.
 							// The spelling must match the child names exactly.
@@ -462,11 +462,11 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 					}
 				}
 
-				obs.gameObject.tag = "ToBeDestroyed" ;
+				obs.tag = "ToBeDestroyed" ;
 			} else {
 				if ( objName.Contains("tunnel") || objName.Contains("pipe") )
 				{
-					foreach (Transform child in obs.gameObject.transform) {
+					foreach (Transform child in obs.transform) {
 						if( child.GetComponent<UISprite>() != null ) {
 							// Beyond the x threshold, every UISprite child of a tunnel or pipe is
 							// hidden, with no name filter.
@@ -474,7 +474,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 						}
 					}
 				}
-				obs.gameObject.tag = "ToBeDestroyed" ;
+				obs.tag = "ToBeDestroyed" ;
 
 			}
 		}
@@ -482,7 +482,6 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 
 	public void DestroySomeObstacles()
 	{
-		GameObject[] obstacles = GameObject.FindGameObjectsWithTag ("obstacles");  
 		int i ;
 		int count ;
 		// This walks spawned list entries 1 to 6 inclusive and skips entry 0. The list must hold
@@ -493,10 +492,10 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			if( obs.tag == "ToBeDestroyed" || obs.tag == "DestroyedByPower" ) {
 				continue ;
 			}
-			string objName = ( obs.gameObject.name ).ToLower() ;
+			string objName = ( obs.name ).ToLower() ;
 			if( objName.Contains("vending"))
 			{
-				foreach (Transform child in obs.gameObject.transform) {
+				foreach (Transform child in obs.transform) {
 					if( child.GetComponent<UISprite>() != null ) {
 						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
 							child.GetComponent<UISprite>().enabled = false ;
@@ -510,11 +509,11 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				}
 				// The last argument is true on this power-up path, and false on the contact and
 				// clear-all paths.
-				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Vending , obs.gameObject.transform.position, true ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Vending , obs.transform.position, true ) ;
 			}
 			else if( objName.Contains("arcade"))
 			{
-				foreach (Transform child in obs.gameObject.transform) {
+				foreach (Transform child in obs.transform) {
 					if( child.GetComponent<UISprite>() != null ) {
 						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
 							child.GetComponent<UISprite>().enabled = false ;
@@ -524,11 +523,11 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				if( obs.transform.FindChild("Collider") != null ) {
 					Destroy( obs.transform.FindChild("Collider").gameObject ) ;
 				}
-				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Arcade , obs.gameObject.transform.position, true ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Arcade , obs.transform.position, true ) ;
 			}
 			else if( objName.Contains("rock") ) 
 			{
-				foreach (Transform child in obs.gameObject.transform) {
+				foreach (Transform child in obs.transform) {
 					if( child.GetComponent<UISprite>() != null ) {
 						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
 							child.GetComponent<UISprite>().enabled = false ;
@@ -538,11 +537,11 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				if( obs.transform.FindChild("Collider") != null ) {
 					Destroy( obs.transform.FindChild("Collider").gameObject ) ;
 				}
-				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Rock , obs.gameObject.transform.position, true ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Rock , obs.transform.position, true ) ;
 			}
 			else if( objName.Contains("trash") || objName.Contains("dust"))
 			{
-				foreach (Transform child in obs.gameObject.transform) {
+				foreach (Transform child in obs.transform) {
 					if( child.GetComponent<UISprite>() != null ) {
 						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
 							child.GetComponent<UISprite>().enabled = false ;
@@ -552,11 +551,11 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				if( obs.transform.FindChild("Collider") != null ) {
 					Destroy( obs.transform.FindChild("Collider").gameObject ) ;
 				}
-				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.TrashCans , obs.gameObject.transform.position, true ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.TrashCans , obs.transform.position, true ) ;
 			}
 			else if ( objName.Contains("paint")  || objName.Contains("multiple")) 
 			{
-				foreach (Transform child in obs.gameObject.transform) {
+				foreach (Transform child in obs.transform) {
 					if( child.GetComponent<UISprite>() != null ) {
 						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
 							child.GetComponent<UISprite>().enabled = false ;
@@ -566,11 +565,11 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				if( obs.transform.FindChild("Collider") != null ) {
 					Destroy( obs.transform.FindChild("Collider").gameObject ) ;
 				}
-				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.PaintCans , obs.gameObject.transform.position, true ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.PaintCans , obs.transform.position, true ) ;
 			}
 			else if ( objName.Contains("fridge")  ) 
 			{
-				foreach (Transform child in obs.gameObject.transform) {
+				foreach (Transform child in obs.transform) {
 					if( child.GetComponent<UISprite>() != null ) {
 						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
 							child.GetComponent<UISprite>().enabled = false ;
@@ -580,11 +579,11 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				if( obs.transform.FindChild("Collider") != null ) {
 					Destroy( obs.transform.FindChild("Collider").gameObject ) ;
 				}
-				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Fridge , obs.gameObject.transform.position, true ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Fridge , obs.transform.position, true ) ;
 			}
 			else if ( objName.Contains("sofa")  ) 
 			{
-				foreach (Transform child in obs.gameObject.transform) {
+				foreach (Transform child in obs.transform) {
 					if( child.GetComponent<UISprite>() != null ) {
 						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
 							child.GetComponent<UISprite>().enabled = false ;
@@ -594,11 +593,11 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				if( obs.transform.FindChild("Collider") != null ) {
 					Destroy( obs.transform.FindChild("Collider").gameObject ) ;
 				}
-				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Sofa , obs.gameObject.transform.position, true ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Sofa , obs.transform.position, true ) ;
 			}
 			else if ( objName.Contains("propane") ) 
 			{
-				foreach (Transform child in obs.gameObject.transform) {
+				foreach (Transform child in obs.transform) {
 					if( child.GetComponent<UISprite>() != null ) {
 						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
 							child.GetComponent<UISprite>().enabled = false ;
@@ -608,11 +607,11 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				if( obs.transform.FindChild("Collider") != null ) {
 					Destroy( obs.transform.FindChild("Collider").gameObject ) ;
 				}
-				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Propane , obs.gameObject.transform.position, true ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Propane , obs.transform.position, true ) ;
 			}
 			else if ( objName.Contains("crate")   ) 
 			{
-				foreach (Transform child in obs.gameObject.transform) {
+				foreach (Transform child in obs.transform) {
 					if( child.GetComponent<UISprite>() != null ) {
 						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") ) {
 							child.GetComponent<UISprite>().enabled = false ;
@@ -622,11 +621,11 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 				if( obs.transform.FindChild("Collider") != null ) {
 					Destroy( obs.transform.FindChild("Collider").gameObject ) ;
 				}
-				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Crate , obs.gameObject.transform.position, true ) ;
+				m_ptrIParticleSystem.SpawnParticles( ParticleSystem.EParticleType.Crate , obs.transform.position, true ) ;
 			}
 			else if ( objName.Contains("tunnel") || objName.Contains("pipe") )
 			{
-				foreach (Transform child in obs.gameObject.transform) {
+				foreach (Transform child in obs.transform) {
 					if( child.GetComponent<UISprite>() != null ) {
 						if( ((child.name).ToLower()).Contains("shadow") || ((child.name).ToLower()).Contains("sprite") || ((child.name).ToLower()).Contains("enterance") ) {
 							child.GetComponent<UISprite>().enabled = false ;
@@ -637,7 +636,7 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 			
 			// This tag is different from "ToBeDestroyed", so other code can tell obstacles cleared
 			// by a power-up apart from those that were hit.
-			obs.gameObject.tag = "DestroyedByPower" ;
+			obs.tag = "DestroyedByPower" ;
 		}
 	}
 
