@@ -49,7 +49,7 @@ public class ParticleSystem
 	string sofaParticlePath;
 	string trashcanParticlePath;
 
-	private GameObject m_ptrTempParticleObj;
+	private GameObject m_ptrParticleObj;
 
 	private EParticleType						m_ECurParticle;
 	private string								m_strParticlePath;
@@ -232,21 +232,21 @@ public class ParticleSystem
 	/// <summary>
 	/// Init the particle system with the specified particle type.
 	/// </summary>
-	/// <param name="tempParticleType">Temp particle type.</param>
-	public void Init(EParticleType tempParticleType)
+	/// <param name="particleType">Particle type.</param>
+	public void Init(EParticleType particleType)
 	{
-		m_eParticleType	= tempParticleType;
+		m_eParticleType	= particleType;
 		
 		// Expects the prefab to have at least five children with an OTSprite and a scene object
 		// named "CharacterRun(Clone)"; otherwise the calls below fail.
-		GameObject tempParticleObj  		= UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Enviornment/BreakingParticles")) as GameObject;
-		m_ptrTempParticleObj = tempParticleObj;
-		tempParticleObj.transform.position	= GameObject.Find("CharacterRun(Clone)").transform.position;
+		GameObject particleObj  		= UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Enviornment/BreakingParticles")) as GameObject;
+		m_ptrParticleObj = particleObj;
+		particleObj.transform.position	= GameObject.Find("CharacterRun(Clone)").transform.position;
 
 		for(int iIndex = 0 ; iIndex < 5 ; ++ iIndex)
 		{
-			tempParticleObj.transform.GetChild(iIndex).GetComponent<OTSprite>().image  	= m_pszIParticleDetails[(int)m_eParticleType].part[iIndex];
-			tempParticleObj.transform.GetChild(iIndex).GetComponent<OTSprite>().size  		= m_pszIParticleDetails[(int)m_eParticleType].ParticleSize[iIndex];
+			particleObj.transform.GetChild(iIndex).GetComponent<OTSprite>().image  	= m_pszIParticleDetails[(int)m_eParticleType].part[iIndex];
+			particleObj.transform.GetChild(iIndex).GetComponent<OTSprite>().size  		= m_pszIParticleDetails[(int)m_eParticleType].ParticleSize[iIndex];
 		}
 		
 	}
@@ -259,7 +259,7 @@ public class ParticleSystem
 	{
 		for(int iIndex = 0 ; iIndex < piecesCount ; ++ iIndex)
 		{
-			Vector2 temp = m_ptrTempParticleObj.transform.GetChild(iIndex).GetComponent<OTSprite>().size;
+			Vector2 temp = m_ptrParticleObj.transform.GetChild(iIndex).GetComponent<OTSprite>().size;
 
 			float x = temp.x;
 			float y = temp.y;
@@ -276,10 +276,10 @@ public class ParticleSystem
 	/// Spawns a burst at pos.x and pos.y while keeping the prefab's own z value, so draw depth is
 	/// unchanged.
 	/// </summary>
-	public void SpawnParticles(EParticleType tempParticleType, Vector3 pos, bool throwFurther = false)
+	public void SpawnParticles(EParticleType particleType, Vector3 pos, bool throwFurther = false)
 	{
 
-		m_eParticleType	= tempParticleType;
+		m_eParticleType	= particleType;
 		if(m_eParticleType == EParticleType.Crate)
 		{
 			m_strParticlePath = "Prefabs/Enviornment/crateparticle";
@@ -325,15 +325,15 @@ public class ParticleSystem
 			m_bCommonParticle = true;
 		}
 
-		GameObject tempParticleObj  =  UnityEngine.Object.Instantiate(Resources.Load(m_strParticlePath)) as GameObject;
-		tempParticleObj.transform.position = new Vector3( pos.x, pos.y, tempParticleObj.transform.position.z );
+		GameObject particleObj  =  UnityEngine.Object.Instantiate(Resources.Load(m_strParticlePath)) as GameObject;
+		particleObj.transform.position = new Vector3( pos.x, pos.y, particleObj.transform.position.z );
 
 		if(m_bCommonParticle)
 		{
 			for(int iIndex = 0 ; iIndex < 5 ; ++ iIndex)
 		    {
-			    tempParticleObj.transform.GetChild(iIndex).GetComponent<OTSprite>().image       = m_pszIParticleDetails[(int)m_eParticleType].part[iIndex];
-			    tempParticleObj.transform.GetChild(iIndex).GetComponent<OTSprite>().size  		= m_pszIParticleDetails[(int)m_eParticleType].ParticleSize[iIndex];
+			    particleObj.transform.GetChild(iIndex).GetComponent<OTSprite>().image       = m_pszIParticleDetails[(int)m_eParticleType].part[iIndex];
+			    particleObj.transform.GetChild(iIndex).GetComponent<OTSprite>().size  		= m_pszIParticleDetails[(int)m_eParticleType].ParticleSize[iIndex];
 		    }
 
 			// Reset so the next call does not reuse the common-prefab path by mistake.
@@ -344,7 +344,7 @@ public class ParticleSystem
 		if(throwFurther)
 		{
 			// The prefab must carry a ParticleBehaviour component.
-			tempParticleObj.GetComponent<ParticleBehaviour>().ThrowFurther();
+			particleObj.GetComponent<ParticleBehaviour>().ThrowFurther();
 		}
 	}
 }
