@@ -102,18 +102,24 @@ public class UIControllerMenu : MonoBehaviour
 				if (string.Equals(message.path, "close")) {
 						
 						_webView.Hide();
-						
-						// Destroy takes effect at the end of the frame, so the handlers can still
-						// be removed from the object below.
-						Destroy(_webView);
-
-						_webView.OnReceivedMessage -= OnReceivedMessage;
-						_webView.OnLoadComplete -= OnLoadComplete;
-						_webView.OnWebViewShouldClose -= OnWebViewShouldClose;
-						
-						webview = null;
-						m_bWebViewOpen = false;
+						CloseWebView(_webView);
 				}
+    }
+
+    /// <summary>
+    /// Drops the view, its handlers and the open flag, so the links can open a page again.
+    /// </summary>
+    private void CloseWebView(UniWebView _webView) {
+				// Destroy takes effect at the end of the frame, so the handlers can still be
+				// removed from the object below.
+				Destroy(_webView);
+
+				_webView.OnReceivedMessage -= OnReceivedMessage;
+				_webView.OnLoadComplete -= OnLoadComplete;
+				_webView.OnWebViewShouldClose -= OnWebViewShouldClose;
+				
+				webview = null;
+				m_bWebViewOpen = false;
     }                           
     /// <summary>
     /// Clears the shared open flag on any close request. It agrees to close, and drops its
@@ -140,14 +146,7 @@ public class UIControllerMenu : MonoBehaviour
 						webView.Show();
 						
 				} else {
-						Destroy(webView);
-
-						webView.OnReceivedMessage -= OnReceivedMessage;
-						webView.OnLoadComplete -= OnLoadComplete;
-						webView.OnWebViewShouldClose -= OnWebViewShouldClose;
-						
-						webview = null;
-						m_bWebViewOpen = false;
+						CloseWebView(webView);
 				}
 		}
 		

@@ -53,16 +53,22 @@ public class webUIload : MonoBehaviour {
 		if (string.Equals(message.path, "close")) {
 			
 			_webView.Hide();
-			
-			// A holder made by OpenURLtermsinWebview goes with its view; the tagged object stays.
-			Destroy(_webView.gameObject.tag == "Webview" ? (Object)_webView : _webView.gameObject);
-			
-			_webView.OnReceivedMessage -= OnReceivedMessage;
-			_webView.OnLoadComplete -= OnLoadComplete;
-			_webView.OnWebViewShouldClose -= OnWebViewShouldClose;
-			
-			webview = null;
+			CloseWebView(_webView);
 		}
+	}
+
+	/// <summary>
+	/// Drops the view and its handlers, so a later call can open a page again.
+	/// </summary>
+	private void CloseWebView(UniWebView _webView) {
+		// A holder made by OpenURLtermsinWebview goes with its view; the tagged object stays.
+		Destroy(_webView.gameObject.tag == "Webview" ? (Object)_webView : _webView.gameObject);
+		
+		_webView.OnReceivedMessage -= OnReceivedMessage;
+		_webView.OnLoadComplete -= OnLoadComplete;
+		_webView.OnWebViewShouldClose -= OnWebViewShouldClose;
+		
+		webview = null;
 	}                           
 	
 	private bool OnWebViewShouldClose(UniWebView _webView) {
@@ -83,14 +89,8 @@ public class webUIload : MonoBehaviour {
 			webView.Show();
 			
 		} else {
-			// A failed load closes the view, so a later call can open a page again.
-			Destroy(webView.gameObject.tag == "Webview" ? (Object)webView : webView.gameObject);
-			
-			webView.OnReceivedMessage -= OnReceivedMessage;
-			webView.OnLoadComplete -= OnLoadComplete;
-			webView.OnWebViewShouldClose -= OnWebViewShouldClose;
-			
-			webview = null;
+			// A failed load closes the view.
+			CloseWebView(webView);
 		}
 	}
 	
