@@ -32,13 +32,6 @@ public class GuardianTrigger : MonoBehaviour
 				// Pipes, golf carts and tunnels are left whole.
 				return;
 			}
-			foreach (Transform child in hit.transform)
-			{		
-				if (child.GetComponent<UISprite>() != null)
-				{
-					child.GetComponent<UISprite>().enabled = false;
-				}
-			}
 			// FindChild searches direct children only.
 			if (hit.transform.FindChild("Collider") != null)
 			{
