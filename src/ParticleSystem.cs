@@ -259,10 +259,10 @@ public class ParticleSystem
 	{
 		for(int iIndex = 0 ; iIndex < piecesCount ; ++ iIndex)
 		{
-			Vector2 temp = m_ptrParticleObj.transform.GetChild(iIndex).GetComponent<OTSprite>().size;
+			Vector2 size = m_ptrParticleObj.transform.GetChild(iIndex).GetComponent<OTSprite>().size;
 
-			float x = temp.x;
-			float y = temp.y;
+			float x = size.x;
+			float y = size.y;
 
 			x -= ( x *(percentage ) )/100;
 			y -= ( y *(percentage ) )/100;
