@@ -484,9 +484,9 @@ public class ObstacleDestroyer : MonoBehaviour , EventListener {
 	{
 		int i ;
 		int count ;
-		// This walks spawned list entries 1 to 6 inclusive and skips entry 0. The list must hold
-		// at least 7 entries.
-		for( i = 1 , count = 6 ; i <= count ; i++) {
+		// This walks spawned list entries 1 to 6 inclusive and skips entry 0, stopping at the
+		// list's end when it holds fewer.
+		for( i = 1 , count = 6 ; i <= count && i < ObstacleSpawner.m_pszISpawnedObstacleList.Count ; i++) {
 			GameObject obs = ObstacleSpawner.m_pszISpawnedObstacleList[i].gameObject ;
 			// Obstacles already smashed or cleared are skipped.
 			if( obs.tag == "ToBeDestroyed" || obs.tag == "DestroyedByPower" ) {

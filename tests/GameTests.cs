@@ -132,6 +132,19 @@ public class GameTests
     }
 
     [Fact]
+    public void PowerUps_MuscleWomanLandingAmongAMilesLastObstaclesSmashesThoseThereAndGoes()
+    {
+        using (Session s = new Session())
+        {
+            s.StartLevel(5);
+            s.Autoplay(6000, () => ObstacleSpawner.m_pszISpawnedObstacleList.Count < 7);
+            s.TakeCans(1, "White");
+            Assert.True(s.RunUntil(() => !Shown("run lady(Clone)"), 300));
+            Assert.Equal(0, s.Printed("[exception]"));
+        }
+    }
+
+    [Fact]
     public void PowerUps_TheBabyDuckBobsDownAsSmoothlyAsUp()
     {
         using (Session s = new Session())
